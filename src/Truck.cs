@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class Truck {
+	public  Transform tForm;
+	public float exitTime;
+}
