@@ -64,9 +64,9 @@ public class level_classes : MonoBehaviour {
 	}
 
 	public int GiveMedal(int loc, int stge, int time) {
-		return time < GetMedal(loc, stge, (int)medal.bronze) 
-			? ( time < GetMedal(loc, stge, (int)medal.silver)
-			    ? (time < GetMedal(loc, stge, (int)medal.gold) ? (int)medal.gold : (int)medal.silver)
+		return time >= GetMedal(loc, stge, (int)medal.bronze - 1) 
+			? ( time >= GetMedal(loc, stge, (int)medal.silver - 1)
+			    ? (time >= GetMedal(loc, stge, (int)medal.gold - 1) ? (int)medal.gold : (int)medal.silver)
 			    : (int)medal.bronze)
 			: (int)medal.nomedal;
 	}
