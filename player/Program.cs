@@ -18,6 +18,12 @@ public static class Program
     public static void Run(TextReader input, TextWriter output, string prefsPath)
     {
         Engine.Start(Scenes.BuildList(), prefsPath);
+        Execute(input, output);
+    }
+
+    /// <summary>Runs commands on the game as it stands.</summary>
+    public static void Execute(TextReader input, TextWriter output)
+    {
         string line;
         while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
         {

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,10 +25,37 @@ public sealed class Play : IDisposable
         return output.ToString();
     }
 
+    /// <summary>Runs more commands on the game as it stands.</summary>
+    public static string More(params string[] commands)
+    {
+        var output = new StringWriter();
+        Program.Execute(new StringReader(string.Join("\n", commands)), output);
+        Assert.Empty(Engine.Errors);
+        return output.ToString();
+    }
+
     public string Pref(string key) =>
         File.ReadAllLines(Prefs).Where(l => l.StartsWith(key + "\t")).Select(l => l.Substring(key.Length + 1)).FirstOrDefault();
 
     public void Dispose() => File.Delete(Prefs);
+
+    public static cannon Cannon => GameObject.Find("cannon").GetComponent<cannon>();
+    public static int Count(string screen, string name) => Positions(screen, name).Length;
+    public static (int x, int y)[] Positions(string screen, string name) => screen.Split('\n')
+        .Where(l => l.StartsWith("object " + name + " ")).Select(l => l.Split(' ')[2].Split(','))
+        .Select(p => (int.Parse(p[0]), int.Parse(p[1]))).ToArray();
+
+    /// <summary>An upgrade dropped on the field at world x, z, as the cannon drops them at combo kills.</summary>
+    public static upgrade Drop(float x, float z, int projectileType = 0, int multiType = 0)
+    {
+        var u = ((Transform)Object.Instantiate(Cannon.upgradePrefab, new Vector3(x, 2, z), Quaternion.identity)).GetComponent<upgrade>();
+        u.projectileType = projectileType;
+        u.multiType = multiType;
+        return u;
+    }
+
+    /// <summary>The GUI point over world x, z (the camera looks straight down on the field).</summary>
+    public static string At(float x, float z) => $"{320 + 8 * x} {480 - 8 * z}";
 
     // From the menu's start to stage 1 of location 0 (scene 2): Start, first location, stage 1.
     public static readonly string[] ToFirstStage = { "wait 6", "click 320 430", "wait 1", "click 320 190", "wait 1", "click 320 370", "wait 1" };
