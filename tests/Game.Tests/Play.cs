@@ -40,6 +40,7 @@ public sealed class Play : IDisposable
     public void Dispose() => File.Delete(Prefs);
 
     public static cannon Cannon => GameObject.Find("cannon").GetComponent<cannon>();
+    public static T[] All<T>() where T : Component => Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
     public static int Count(string screen, string name) => Positions(screen, name).Length;
     public static (int x, int y)[] Positions(string screen, string name) => screen.Split('\n')
         .Where(l => l.StartsWith("object " + name + " ")).Select(l => l.Split(' ')[2].Split(','))
@@ -52,6 +53,17 @@ public sealed class Play : IDisposable
         u.projectileType = projectileType;
         u.multiType = multiType;
         return u;
+    }
+
+    /// <summary>Fires straight ahead every 0.6 s until a screen shows what is awaited; returns that screen.</summary>
+    public static string ShootUntil(string awaited, int tries = 200)
+    {
+        for (int i = 0; i < tries; i++)
+        {
+            var screen = More("press 320 600", "release", "wait 0.5", "screen");
+            if (screen.Contains(awaited)) return screen;
+        }
+        throw new Xunit.Sdk.XunitException("never saw " + awaited);
     }
 
     /// <summary>The GUI point over world x, z (the camera looks straight down on the field).</summary>

@@ -76,3 +76,132 @@ public class WeaponTests
         Assert.Equal(2, Play.Count(screen, "sideTarget"));
     }
 }
+
+public class ScoreTests
+{
+    [Fact]
+    public void AKillAddsComboTimesPointsWithALabelAndComboSevenAndFourteenDropUpgrades()
+    {
+        using var play = new Play();
+        play.Run(Play.ToFirstStage);
+        var screen = Play.ShootUntil("\"SCORE \\n100\"");
+        Assert.Contains("\"COMBO1\"", screen);
+        Assert.Contains("audio sounds[0]", screen);
+        var cannon = Play.Cannon;
+        Play.Drop(0, -30, projectileType: 1).GiveUpgrade();
+        cannon.HitEnemy();
+        for (int combo = 2; combo <= 7; combo++) cannon.KilledEnemy(100, new Vector3(0, 2, 0));
+        Assert.Equal(100 + 2700, cannon.score);   // combos 2..7 times 100 points
+        screen = Play.More("wait 0.1", "screen");
+        Assert.Contains("\"COMBO7\"", screen);
+        Assert.Contains("audio sounds[6]", screen);
+        var weapon = Play.All<upgrade>().Single();
+        Assert.True(weapon.projectileType > 0 || weapon.multiType > 0);
+        cannon.HitEnemy();
+        for (int combo = 8; combo <= 14; combo++) cannon.KilledEnemy(100, new Vector3(10, 2, 0));
+        var ammo = Play.All<upgrade>().Single(u => u != weapon);
+        Assert.Equal((0, 0), (ammo.projectileType, ammo.multiType));
+        cannon.KilledEnemy(100, Vector3.zero);
+        Assert.Equal(100 + 2700 + 7700 + 200, cannon.score);   // the combo went back to 1 at 14
+    }
+}
+
+public class UpgradeTests
+{
+    [Fact]
+    public void AShotUpgradeIsGivenOrOfferedOnTheHudAnExpiredOfferRefillsAmmoAndOneLeftAloneBlinksAndGoes()
+    {
+        using var play = new Play();
+        play.Run(Play.ToFirstStage.Append("wait 1").ToArray());
+        var cannon = Play.Cannon;
+        Play.Drop(0, -10, projectileType: 1);
+        Play.More("wait 1", "press " + Play.At(0, -10), "release", "wait 1");
+        Assert.Equal((1, 1, 15f, 500), (cannon.secondaryType, cannon.projSelect, cannon.secondaryAmmo, cannon.score));   // fits: given at once
+
+        Play.Drop(0, -10, projectileType: 2);
+        var screen = Play.More("wait 1", "press " + Play.At(0, -10), "release", "wait 1", "screen");
+        Assert.Contains("gui Button 108,899,58,58 pierceButton", screen);   // offered on the HUD
+        Play.More("click 130 920");
+        Assert.Equal((2, 2), (cannon.secondaryType, cannon.projSelect));
+
+        cannon.secondaryAmmo = 3;
+        Play.Drop(0, -10, projectileType: 3);
+        Play.More("wait 1", "click 33 928", "press " + Play.At(0, -10), "release", "wait 5");
+        Assert.Equal((2, 18f), (cannon.secondaryType, cannon.secondaryAmmo));   // the offer expired: 3 + 15 ammo
+        Assert.Empty(Play.All<upgrade>());
+
+        var alone = Play.Drop(20, 20, multiType: 1);
+        var plane = alone.transform.Find("UpgradePad/UpgradeDisplayPlane").renderer;
+        Play.More("wait 4");
+        bool shown = plane.enabled;
+        Play.More("wait 0.1");
+        Assert.NotEqual(shown, plane.enabled);   // blinking
+        Play.More("wait 2.5");
+        Assert.True(alone == null);
+    }
+}
+
+public class NukeAndPauseTests
+{
+    [Fact]
+    public void TheNukeButtonDropsOneNukeThatGrowsKillsFlashesAndGoes()
+    {
+        var prefs = Enumerable.Range(2, 10).Select(s => $"SceneTopTime_{s}\t200").Concat(new[] { "LevelsUnlocked\t10", "NukeUnlocked\t1" }).ToArray();
+        using var play = new Play(prefs);
+        play.Run(Play.ToFirstStage.Append("wait 10").ToArray());
+        Assert.NotEmpty(Play.All<enemyController>());
+        var screen = Play.More("screen", "click 320 40", "wait 0.5", "screen");
+        Assert.Contains("gui DrawTexture 240,0,160,80 IGG_NukeButton", screen.Split("level ")[1]);
+        screen = screen.Split("level ")[2];
+        Assert.DoesNotContain("IGG_NukeButton", screen);
+        Assert.Contains("object nuke", screen);
+        Assert.Contains("gui DrawTexture 0,0,640,960 whiteTex", screen);
+        float size = GameObject.Find("nuke").transform.localScale.x;
+        Play.More("wait 1");
+        Assert.True(GameObject.Find("nuke").transform.localScale.x > size);
+        Assert.Empty(Play.All<enemyController>());
+        Assert.True(Play.Cannon.score > 0);
+        screen = Play.More("wait 8.5", "screen");
+        Assert.DoesNotContain("object nuke", screen);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndResumesRestartsOrExits()
+    {
+        using var play = new Play();
+        play.Run(Play.ToFirstStage);
+        var screen = Play.More("click 580 40", "wait 1", "screen");
+        Assert.Contains("pausedTexture", screen);
+        float paused = Time.timeSinceLevelLoad;
+        Play.More("wait 3");
+        Assert.InRange(Time.timeSinceLevelLoad - paused, 0, 0.01f);
+        screen = Play.More("click 320 330", "wait 2", "screen");
+        Assert.DoesNotContain("pausedTexture", screen);
+        Assert.True(Time.timeSinceLevelLoad > paused + 1);
+        screen = Play.More("key Menu", "wait 1", "click 320 470", "wait 0.1", "screen");
+        Assert.StartsWith("level 2 location0stage1", screen);
+        Assert.InRange(Time.timeSinceLevelLoad, 0, 0.2f);   // restarted
+        screen = Play.More("click 580 40", "wait 1", "click 320 610", "wait 0.1", "screen");
+        Assert.StartsWith("level 0 menu", screen);
+    }
+}
+
+public class GoalTests
+{
+    [Fact]
+    public void AtTheGoalTheWinWindowUnlocksTheNextStageSavesTheTimeAndFightOnCountsTotalTime()
+    {
+        using var play = new Play();
+        play.Run(Play.ToFirstStage);
+        var screen = Play.ShootUntil("timeReachedHeader");
+        Assert.Contains("\"TIME UNTIL GOAL: \\n\"", screen);
+        Assert.Contains("fightOnButton", screen);
+        Assert.Contains("nextLevelButton", screen);
+        Assert.Equal(("1", "90"), (play.Pref("SceneUnlocked_3"), play.Pref("SceneTopTime_2")));
+        screen = Play.More("wait 3", "click 320 370", "wait 2", "screen");
+        Assert.DoesNotContain("timeReachedHeader", screen);
+        Assert.Contains("\"TOTAL TIME: \\n01:3", screen);
+        screen = Play.More("click 580 40", "wait 1", "click 320 610", "wait 1", "screen");
+        Assert.Contains("highScoreTitle", screen);   // exit after the goal goes through the score check
+    }
+}
