@@ -205,3 +205,53 @@ public class GoalTests
         Assert.Contains("highScoreTitle", screen);   // exit after the goal goes through the score check
     }
 }
+
+public class FailureTests
+{
+    static void UntilTheCannonIsDestroyed()
+    {
+        for (int i = 0; i < 6000 && !Play.Cannon.destroyed; i++) Play.More("wait 0.03");
+        Assert.True(Play.Cannon.destroyed);
+    }
+
+    [Fact]
+    public void ADestroyedCannonExplodesAndThreeSecondsLaterTheFailedWindowOffersRestartAndExit()
+    {
+        using var play = new Play();
+        play.Run(Play.ToFirstStage);
+        UntilTheCannonIsDestroyed();
+        var screen = Play.More("screen");
+        Assert.Contains(Play.Positions(screen, "explosion"), p => p.x > 290 && p.x < 350 && p.y > 770 && p.y < 830);
+        screen = Play.More("wait 2.4", "screen");
+        Assert.DoesNotContain("failedHeader", screen);
+        screen = Play.More("wait 2", "screen");
+        Assert.Contains("gui DrawTexture 160,160,320,80 failedHeader", screen);
+        Assert.Contains("gui DrawTexture 160,240,320,80 cannonDestroyedHeader", screen);
+        Assert.Contains("restartButton", screen);
+        screen = Play.More("wait 3", "click 320 530", "wait 0.1", "screen");
+        Assert.StartsWith("level 0 menu", screen);
+    }
+
+    [Fact]
+    public void DestroyedAfterTheGoalShowsTheTimeItsMedalTheMedalTimesAndSavesTheLongestTime()
+    {
+        using var play = new Play();
+        play.Run(Play.ToFirstStage);
+        Play.ShootUntil("timeReachedHeader");
+        Play.More("wait 3", "click 320 370");
+        UntilTheCannonIsDestroyed();
+        var screen = Play.More("wait 4.5", "screen");
+        float time = Time.timeSinceLevelLoad;
+        Assert.Contains("cannonDestroyedHeader", screen);
+        Assert.Contains("survivalTimeHeader", screen);
+        var levels = GameObject.Find("inGameGui").GetComponent<level_classes>();
+        Assert.Contains($"\"{levels.FormatTime(time)}\"", screen);
+        foreach (var medalTime in new[] { "\"05:30:00\"", "\"04:00:00\"", "\"02:45:00\"" }) Assert.Contains(medalTime, screen);
+        Assert.Contains("nextLevelButton", screen);
+        Assert.Contains("restartButton", screen);
+        Assert.Equal(((int)time).ToString(), play.Pref("SceneTopTime_2"));
+        int medal = levels.GiveMedal(0, 0, (int)time);
+        Assert.True(medal > 0);
+        Assert.Contains($"gui DrawTexture 160,148,104,104 medalTextures[{medal - 1}]", screen);
+    }
+}
