@@ -255,3 +255,28 @@ public class FailureTests
         Assert.Contains($"gui DrawTexture 160,148,104,104 medalTextures[{medal - 1}]", screen);
     }
 }
+
+public class HighScoreEntryTests
+{
+    [Fact]
+    public void AQualifyingScoreAsksForTheNameAndOkAddsItAnEmptyNameKeptAsASpaceOtherwiseItGoesOnAtOnce()
+    {
+        using var play = new Play();
+        play.Run(Play.ToFirstStage);
+        Play.ShootUntil("timeReachedHeader");
+        var screen = Play.More("wait 3", "click 320 650", "wait 1", "screen");
+        Assert.Contains("highScoreTitle", screen);
+        Assert.Contains("gui TextField 120,410,400,70 \"Player\"", screen);
+        int score = Play.Cannon.score;
+        screen = Play.More("click 320 445", "key Backspace", "key Backspace", "key Backspace", "key Backspace", "key Backspace", "key Backspace",
+            "click 320 550", "wait 0.1", "screen");
+        Assert.StartsWith("level 0 menu", screen);   // exit was chosen
+        Assert.Equal((" ", score.ToString()), (play.Pref("Sc2Score0Name"), play.Pref("Sc2Score0")));
+
+        using var full = new Play(Enumerable.Range(0, 10).SelectMany(i => new[] { $"Sc2Score{i}\t999999", $"Sc2Score{i}Name\tTop" }).ToArray());
+        full.Run(Play.ToFirstStage);
+        Play.ShootUntil("timeReachedHeader");
+        screen = Play.More("wait 3", "click 320 510", "wait 0.1", "screen");
+        Assert.StartsWith("level 3 location0stage2", screen);   // next level at once
+    }
+}
