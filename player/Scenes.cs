@@ -118,7 +118,7 @@ public static class Scenes
             case 1:
                 Spawner(new Vector3(-20, 1.6f, 55), beetle, 3);
                 Spawner(new Vector3(20, 1.6f, 55), beetle, 5);
-                trucks = new[] { TruckOnCourse(-1, 30), TruckOnCourse(1, 60) };
+                trucks = new[] { TruckOnCourse(-1, 10), TruckOnCourse(1, 40) };
                 break;
             case 2:
                 Spawner(new Vector3(20, 1.6f, 55), beetle, 3);
