@@ -85,7 +85,7 @@ public static class Scenes
         Box(wall, new Vector3(80, 6, 2));
         Add<Renderer>(wall);
         Add<barrier>(wall, b => b.explosionPrefab = explosion.transform);
-        foreach (var (at, size) in new[] { (new Vector3(-48, 0, 0), new Vector3(4, 20, 200)), (new Vector3(48, 0, 0), new Vector3(4, 20, 200)), (new Vector3(0, 0, 75), new Vector3(100, 20, 4)), (new Vector3(0, 0, -70), new Vector3(100, 20, 4)) })
+        foreach (var (at, size) in new[] { (new Vector3(-60, 0, 0), new Vector3(4, 20, 200)), (new Vector3(60, 0, 0), new Vector3(4, 20, 200)), (new Vector3(0, 0, 75), new Vector3(124, 20, 4)), (new Vector3(0, 0, -70), new Vector3(124, 20, 4)) })
             Box(Obj("fallout", at, tag: "fallout"), size);
         var guide = Obj("enemyGuide", new Vector3(0, 1, 30), tag: "enemyGuide");
         guide.transform.localRotation = Quaternion.Euler(0, 180, 0);
@@ -125,7 +125,7 @@ public static class Scenes
                 Spawner(new Vector3(-10, 1.6f, 55), Wasp(), 4);
                 var exit = Obj("enemyExit", new Vector3(45, 1, -10), tag: "exit");
                 exit.transform.localRotation = Quaternion.Euler(0, 90, 0);
-                Box(exit, new Vector3(6, 6, 40), true);
+                Box(exit, new Vector3(40, 6, 6), true);
                 Boulder();
                 break;
             case 3:
@@ -287,6 +287,7 @@ public static class Scenes
     static GameObject Wasp()
     {
         var wasp = Enemy("wasp");
+        wasp.GetComponent<enemyController>().kamikazi = false;   // a thief: it touches the cannon and flees
         Add<Renderer>(Obj("booty", new Vector3(0, 2, 0), wasp.transform), r => r.enabled = false);
         Add<waspScript>(wasp, w => w.upgradePrefab = upgradePrefab.transform);
         return wasp;
@@ -340,7 +341,7 @@ public static class Scenes
         var boulder = Obj("boulder", new Vector3(-25, 5, 60), tag: "boulder", layer: Solid);
         boulder.transform.localRotation = Quaternion.Euler(0, 180, 0);
         Body(boulder, 200, drag: 1);
-        Add<ConstantForce>(boulder, f => f.relativeForce = new Vector3(0, 0, 600));
+        Add<ConstantForce>(boulder, f => f.relativeForce = new Vector3(0, 0, 400));
         Box(boulder, new Vector3(10, 10, 10));
         Add<AudioSource>(boulder, a => { a.clip = new AudioClip("boulder"); a.loop = true; }).Play();
         Add<Renderer>(Obj("Mesh", Vector3.zero, boulder.transform));

@@ -66,9 +66,20 @@ public sealed class Play : IDisposable
         throw new Xunit.Sdk.XunitException("never saw " + awaited);
     }
 
+    /// <summary>A copy of a spawner's enemy at world x, z, facing the way of the yaw given.</summary>
+    public static enemyController Spawn(float x, float z, float yaw = 180, int spawner = 0) =>
+        ((Transform)Object.Instantiate(All<enemySpawner>()[spawner].enemyPrefab, new Vector3(x, 1.6f, z), Quaternion.Euler(0, yaw, 0))).GetComponent<enemyController>();
+
+    /// <summary>Fires at world x, z after holding the touch for the seconds given (a longer hold charges the shot).</summary>
+    public static string FireAt(float x, float z, float hold = 0) => More("press " + At(x, z), "wait " + hold, "release", "wait 0.1");
+
     /// <summary>The GUI point over world x, z (the camera looks straight down on the field).</summary>
     public static string At(float x, float z) => $"{320 + 8 * x} {480 - 8 * z}";
 
     // From the menu's start to stage 1 of location 0 (scene 2): Start, first location, stage 1.
+    /// <summary>Prefs with every stage unlocked, and the way from the menu's start to stage 1 of a location.</summary>
+    public static readonly string[] AllUnlocked = Enumerable.Range(2, 10).Select(s => $"SceneUnlocked_{s}\t1").Append("LevelsUnlocked\t10").ToArray();
+    public static string[] ToStage(int location) => new[] { "wait 6", "click 320 430", "wait 1", $"click 320 {190 + 140 * location}", "wait 1", "click 320 370", "wait 1" };
+
     public static readonly string[] ToFirstStage = { "wait 6", "click 320 430", "wait 1", "click 320 190", "wait 1", "click 320 370", "wait 1" };
 }

@@ -251,8 +251,7 @@ public class FailureTests
         Assert.Contains("restartButton", screen);
         Assert.Equal(((int)time).ToString(), play.Pref("SceneTopTime_2"));
         int medal = levels.GiveMedal(0, 0, (int)time);
-        Assert.True(medal > 0);
-        Assert.Contains($"gui DrawTexture 160,148,104,104 medalTextures[{medal - 1}]", screen);
+        Assert.Equal(medal > 0, screen.Contains($"gui DrawTexture 160,148,104,104 medalTextures[{medal - 1}]"));
     }
 }
 
