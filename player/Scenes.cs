@@ -380,7 +380,7 @@ public static class Scenes
     {
         var course = Obj("shipCourse");
         var checkpoints = new List<Transform>();
-        foreach (var at in new[] { new Vector3(25, 4, -35), new Vector3(40, 4, 0) })
+        foreach (var at in new[] { new Vector3(20, 4, -45), new Vector3(45, 4, -40) })
         {
             var cp = Obj("checkpoint", at, course.transform, "evacCheckpoint");
             Box(cp, new Vector3(10, 10, 10), true);
@@ -394,7 +394,7 @@ public static class Scenes
         Add<AudioSource>(ship, a => a.clip = new AudioClip("evacShip"));
         Box(ship, new Vector3(6, 4, 10));
         Add<Renderer>(ship);
-        Add<evacShip>(ship, s => { s.course = course.transform; s.explosionPrefab = explosion.transform; s.exitTime = 60; });
+        Add<evacShip>(ship, s => { s.course = course.transform; s.explosionPrefab = explosion.transform; s.exitTime = 20; });
         return ship.transform;
     }
 
