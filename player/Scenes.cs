@@ -40,9 +40,12 @@ public static class Scenes
     {
         Field(true);
         Transform previous = null;
+        // Targets 50 units from the cannon, 20 degrees apart, so that none stands in the line of fire to another.
+        Func<float, targetObj> at = degrees => Target(new Vector3(50 * Mathf.Sin(degrees * Mathf.Deg2Rad), 0, -40 + 50 * Mathf.Cos(degrees * Mathf.Deg2Rad)));
+        var angles = new[] { (-30f, 10f), (-10f, 50f), (-50f, 30f) };
         for (int i = 0; i < 3; i++)
         {
-            var targets = new[] { Target(new Vector3(-15 + 15 * i, 0, 10)), Target(new Vector3(15 - 10 * i, 0, 25)) };
+            var targets = new[] { at(angles[i].Item1), at(angles[i].Item2) };
             var stage = Obj("tutorialStage" + (i + 1), new Vector3(0, 2, -5));
             var before = previous;
             Add<tutorialStage>(stage, s =>
