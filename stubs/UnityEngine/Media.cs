@@ -103,7 +103,5 @@ namespace UnityEngine
             transform.position + transform.right * ((p.x - Screen.width / 2f) * UnitsPerPixel)
                                + transform.up * ((p.y - Screen.height / 2f) * UnitsPerPixel),
             transform.forward);
-
-        internal override void CopyTo(Component clone) => ((Camera)clone).orthographicSize = orthographicSize;
     }
 }

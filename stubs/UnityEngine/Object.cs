@@ -126,7 +126,7 @@ namespace UnityEngine
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -180,8 +180,6 @@ namespace UnityEngine
                 if ((t = t.children.FirstOrDefault(c => c.gameObject.name == part)) is null) return null;
             return t;
         }
-
-        public IEnumerator GetEnumerator() => children.GetEnumerator();
 
         internal override void CopyTo(Component clone)
         {

@@ -14,16 +14,8 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true;
         public RigidbodyConstraints constraints;
 
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-                case ForceMode.Force: velocity += force / mass * Engine.FixedStep; break;
-                default: velocity += force * Engine.FixedStep; break;
-            }
-        }
+        public void AddForce(Vector3 force, ForceMode mode) =>
+            velocity += force / mass * (mode == ForceMode.Impulse ? 1 : Engine.FixedStep);
         public void AddRelativeForce(float x, float y, float z, ForceMode mode) => AddForce(transform.rotation * new Vector3(x, y, z), mode);
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode) => AddForce(force, mode);
         public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier, ForceMode mode)
@@ -56,7 +48,6 @@ namespace UnityEngine
     public class HingeJoint : Component
     {
         public Rigidbody connectedBody;
-        internal override void CopyTo(Component clone) => ((HingeJoint)clone).connectedBody = connectedBody;
     }
 
     public class Collision
@@ -215,7 +206,7 @@ namespace UnityEngine
             foreach (var c in Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
             {
                 float t = c.World().Enter(ray);
-                if (t >= 0 && t <= distance && t < best) { best = t; hit = new RaycastHit { distance = t, point = ray.GetPoint(t), collider = c }; }
+                if (t >= 0 && t <= distance && t < best) { best = t; hit = new RaycastHit { distance = t, point = ray.GetPoint(t) }; }
             }
             return best <= distance;
         }

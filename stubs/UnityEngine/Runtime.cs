@@ -20,7 +20,7 @@ namespace UnityEngine
 
     public enum KeyCode { None, Backspace, Escape, Space, Menu }
     public enum RuntimePlatform { Android }
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
+    public enum ForceMode { Force, Impulse }
     public enum RigidbodyConstraints { None }
 
     public static class Input
