@@ -54,6 +54,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             pendingLevel = -1;
             Physics.contacts.Clear();
+            GUI.Unfocus();
             Application.loadedLevel = index;
             Time.timeSinceLevelLoad = 0;
             Levels[index].build();

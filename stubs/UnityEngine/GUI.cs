@@ -53,10 +53,9 @@ namespace UnityEngine
             drawn.Clear();
             fieldIndex = 0;
             pressFree = Input.GetMouseButtonDown(0);
-            if (Engine.frameCount == 1 || Application.loadedLevel != lastLevel) focusedField = -1;
-            lastLevel = Application.loadedLevel;
         }
-        static int lastLevel = -1;
+
+        internal static void Unfocus() => focusedField = -1;
 
         static Rect Place(Rect r) => new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height);
         static string Quote(string s) => "\"" + s.Replace("\n", "\\n") + "\"";
