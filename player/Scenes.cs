@@ -303,8 +303,8 @@ public static class Scenes
         Obj("gun", new Vector3(0, 1, 4), body.transform);
         var missile = Prefab("missile");
         Add<Renderer>(missile);
-        Body(missile, 1, drag: 1);
-        Add<ConstantForce>(missile, f => f.relativeForce = new Vector3(0, 0, 30));
+        Body(missile, 1, drag: 5);
+        Add<ConstantForce>(missile, f => f.relativeForce = new Vector3(0, 0, 150));
         Box(missile, new Vector3(1, 1, 2));
         Add<enemyMissile>(missile, m => m.explosionPrefab = explosion.transform);
         Add<bossBeetle>(boss, b => b.missilePrefab = missile.transform);

@@ -43,15 +43,16 @@ public class EnemyTests
         var cannon = Play.Cannon;
         Play.Drop(0, -30, projectileType: 1).GiveUpgrade();
         Play.Drop(0, -30, multiType: 1).GiveUpgrade();
-        bool halted = false, missile = false, shield = false;
+        bool halted = false, burst = false, shield = false;
         for (int i = 0; i < 300 && cannon.secondaryAmmo == 15; i++)
         {
             Play.More("wait 0.1");
             halted |= Play.All<bossBeetle>().Any(b => b.GetComponent<enemyController>().IsHalted());
-            missile |= Play.All<enemyMissile>().Any();
+            var missiles = Play.All<enemyMissile>();   // a burst: one boss's missiles in flight together
+            burst |= missiles.Any(a => missiles.Any(b => a != b && Vector3.Distance(a.transform.position, b.transform.position) < 10));
             shield |= Play.All<bombBeetleArmour>().Any(a => a.renderer.material.name == "materialShield");
         }
-        Assert.True(halted && missile && shield);
+        Assert.True(halted && burst && shield);
         Assert.Equal(5, cannon.secondaryAmmo);   // a missile hit: 10 ammo, the spread, 20 life and a shake
         Assert.Equal((0, 0), (cannon.spreadType, cannon.spreadSelect));
         Assert.NotEqual(0, cannon.life % 100);
