@@ -397,7 +397,7 @@ public static class Scenes
         Add<AudioSource>(ship, a => a.clip = new AudioClip("evacShip"));
         Box(ship, new Vector3(6, 4, 10));
         Add<Renderer>(ship);
-        Add<evacShip>(ship, s => { s.course = course.transform; s.explosionPrefab = explosion.transform; s.exitTime = 20; });
+        Add<evacShip>(ship, s => { s.course = course.transform; s.explosionPrefab = explosion.transform; });
         return ship.transform;
     }
 

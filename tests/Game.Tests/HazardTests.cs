@@ -126,18 +126,14 @@ public class MissionTests
     }
 
     [Fact]
-    public void TheShipLeavesAtItsTimeAndWhenDestroyedCrashesAndFailsTheStageTwelveSecondsLater()
+    public void UndefendedTheShipIsDestroyedCrashesAndFailsTheStageTwelveSecondsLaterDefendedItLeavesAtItsTime()
     {
         using var play = new Play(Play.AllUnlocked);
         play.Run(Play.ToStage(4));
         var ship = Play.All<evacShip>().Single();
         var status = GameObject.Find("levelStatus").GetComponent<levelStatus>();
         Assert.Equal(ship.transform, status.GetActiveTarget());
-        for (int i = 0; i < 10 && ship.life > 0; i++)
-        {
-            Play.Spawn(-15, -38);
-            Play.More("wait 0.5");
-        }
+        for (int i = 0; i < 200 && ship.life > 0; i++) Play.More("wait 0.5");   // no input: the beetles go for the ship
         Assert.True(ship.life <= 0);
         float height = ship.transform.position.y;
         var screen = Play.More("wait 1", "screen");
@@ -150,11 +146,18 @@ public class MissionTests
 
         play.Run(Play.ToStage(4));
         ship = Play.All<evacShip>().Single();
-        Play.More("wait 17");
-        Assert.False(ship.IsEvacuating());
-        Play.More("wait 3");
-        Assert.True(ship.IsEvacuating());
-        for (int i = 0; i < 200 && ship != null; i++) Play.More("wait 0.2");
+        bool fightOn = false;
+        while (ship != null && Time.timeSinceLevelLoad < 140)
+        {
+            // Defended: the beetle nearest the ship is shot, with the lead its speed needs.
+            var e = Play.All<enemyController>().OrderBy(x => Vector3.Distance(x.transform.position, ship.transform.position)).FirstOrDefault();
+            var p = e == null ? Vector3.zero : e.transform.position + e.rigidbody.velocity * (Vector3.Distance(e.transform.position, Play.Cannon.transform.position) / 150);
+            screen = e == null ? Play.More("wait 0.1", "screen") : Play.FireAt(p.x, p.z) + Play.More("screen");
+            Assert.Equal(Time.timeSinceLevelLoad > 120, ship.IsEvacuating());
+            if (!fightOn && screen.Contains("fightOnButton")) Play.More("wait 3", "click 320 370");
+            fightOn |= screen.Contains("fightOnButton");
+        }
+        Assert.True(fightOn);
         Assert.True(ship == null);   // away along its course
         Assert.Equal(Play.Cannon.transform, GameObject.Find("levelStatus").GetComponent<levelStatus>().GetActiveTarget());
     }
