@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (not the engine itself): the host part that the player drives.
 // It keeps the loaded scene's objects, runs frames in the engine's order (fixed steps and physics,
-// Update, coroutines, LateUpdate, OnGUI, deferred destroys, level load), finds messages by name,
-// clones objects for Instantiate and leaves fields as the engine's serializer would.
+// Update, coroutines, LateUpdate, deferred destroys, OnGUI, deferred destroys, level load), finds
+// messages by name, clones objects for Instantiate and leaves fields as the engine's serializer would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,6 +81,7 @@ namespace UnityEngine
             Call("Update");
             ResumeRoutines();
             Call("LateUpdate");
+            DestroyPending();   // what the frame's updates destroyed is gone before the frame is drawn
             GUI.BeginFrame();
             Call("OnGUI");
             DestroyPending();

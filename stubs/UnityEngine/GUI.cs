@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (not the engine itself): immediate-mode GUI. Nothing is rendered;
 // each call is recorded in the frame's draw list, which is what the screen shows. A press goes to
-// the first button or text field whose rect (after the window offset) holds it.
+// the first button or text field whose rect (after the window offset) holds it, among the controls
+// of the topmost window that holds the press (windows lie above plain controls and above the
+// windows drawn before them), or among the controls outside windows when no window holds it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -47,15 +49,23 @@ namespace UnityEngine
         static Vector2 offset;
         static bool pressFree;
         static int fieldIndex, focusedField = -1;
+        // The windows of the last frame, in draw order; the one the press falls in (null: none); the one being drawn.
+        static readonly List<(WindowFunction func, Rect rect)> windows = new List<(WindowFunction, Rect)>();
+        static WindowFunction pressedWindow, currentWindow;
 
         internal static void BeginFrame()
         {
             drawn.Clear();
             fieldIndex = 0;
             pressFree = Input.GetMouseButtonDown(0);
+            pressedWindow = windows.FindLast(w => w.rect.Contains(Point())).func;
+            windows.Clear();
         }
 
-        internal static void Unfocus() => focusedField = -1;
+        /// <summary>A level load: no field keeps the focus and no window of the old scene takes a press.</summary>
+        internal static void Unfocus() { focusedField = -1; windows.Clear(); }
+
+        static Vector2 Point() => new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 
         static Rect Place(Rect r) => new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height);
         static string Quote(string s) => "\"" + s.Replace("\n", "\\n") + "\"";
@@ -64,19 +74,19 @@ namespace UnityEngine
 
         static bool Press(Rect r)
         {
-            if (!pressFree) return false;
-            var p = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-            if (!r.Contains(p)) return false;
+            if (!pressFree || currentWindow != pressedWindow || !r.Contains(Point())) return false;
             pressFree = false;
             return true;
         }
 
         public static Rect Window(int id, Rect rect, WindowFunction func, string text)
         {
-            var saved = offset;
+            var (saved, savedWindow) = (offset, currentWindow);
             offset = new Vector2(rect.x, rect.y);
+            currentWindow = func;
+            windows.Add((func, rect));
             func(id);
-            offset = saved;
+            (offset, currentWindow) = (saved, savedWindow);
             return rect;
         }
 

@@ -14,7 +14,7 @@ public class MenuTests
     {
         using var play = new Play("music\t0");
         var screens = play.Run(new[] { "wait 1", "screen", "wait 5", "screen" }.Concat(Play.ToFirstStage)
-            .Concat(new[] { "click 580 40", "wait 1", "click 320 610", "wait 0.1", "screen" }).ToArray()).Split("level ");
+            .Concat(new[] { "click 580 40", "wait 1", "click 320 610", "wait 0.04", "screen" }).ToArray()).Split("level ");   // the menu's first frame
         Assert.Contains("gui Box 0,0,640,960 logo", screens[1]);
         Assert.DoesNotContain("mainTitle", screens[1]);
         Assert.DoesNotContain("audio backgroundMusic", screens[1]);
@@ -114,10 +114,14 @@ public class MenuTests
         Assert.Contains("stage2Button[0]", screen);
         Assert.DoesNotContain("stageLocked", screen);
 
-        using var survived = new Play(AllTopTimes.Append("LevelsUnlocked\t10").ToArray());
-        screen = survived.Run("wait 6", "screen", "click 320 400", "wait 1", "screen");
-        Assert.Contains("notifNuke", screen.Split("level ")[1]);
-        Assert.Contains("nukeAvailable", screen.Split("level ")[2]);
+        // The last two stages won in a row: both notices, the level-unlocked one on top; a tap closes the one on top.
+        using var survived = new Play(AllTopTimes.Concat(Play.AllUnlocked.Where(p => !p.StartsWith("Levels"))).Append("LevelsUnlocked\t9").ToArray());
+        var screens = survived.Run("wait 6", "screen", "click 320 430", "wait 1", "screen", "click 320 430", "wait 1", "screen").Split("level ");
+        Assert.Matches("notifNuke(.|\n)*notifLevelUnlocked", screens[1]);
+        Assert.Contains("notifNuke", screens[2]);
+        Assert.DoesNotContain("notifLevelUnlocked", screens[2]);
+        Assert.DoesNotContain("notif", screens[3]);
+        Assert.Contains("nukeAvailable", screens[3]);
         Assert.True(globals.nukeUnlocked);
         Assert.False(globals.infiniteAmmoUnlocked);
 
