@@ -54,7 +54,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             pendingLevel = -1;
             Physics.contacts.Clear();
-            GUI.Unfocus();
+            GUI.LevelLoaded();
             Application.loadedLevel = index;
             Time.timeSinceLevelLoad = 0;
             Levels[index].build();

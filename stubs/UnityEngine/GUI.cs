@@ -63,7 +63,7 @@ namespace UnityEngine
         }
 
         /// <summary>A level load: no field keeps the focus and no window of the old scene takes a press.</summary>
-        internal static void Unfocus() { focusedField = -1; windows.Clear(); }
+        internal static void LevelLoaded() { focusedField = -1; windows.Clear(); }
 
         static Vector2 Point() => new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 

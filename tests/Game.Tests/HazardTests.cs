@@ -151,11 +151,18 @@ public class MissionTests
         {
             // Defended: the beetle nearest the ship is shot, with the lead its speed needs.
             var e = Play.All<enemyController>().OrderBy(x => Vector3.Distance(x.transform.position, ship.transform.position)).FirstOrDefault();
-            var p = e == null ? Vector3.zero : e.transform.position + e.rigidbody.velocity * (Vector3.Distance(e.transform.position, Play.Cannon.transform.position) / 150);
-            screen = e == null ? Play.More("wait 0.1", "screen") : Play.FireAt(p.x, p.z) + Play.More("screen");
+            if (e == null) screen = Play.More("wait 0.1", "screen");
+            else
+            {
+                var p = e.transform.position + e.rigidbody.velocity * (Vector3.Distance(e.transform.position, Play.Cannon.transform.position) / 150);
+                screen = Play.FireAt(p.x, p.z) + Play.More("screen");
+            }
             Assert.Equal(Time.timeSinceLevelLoad > 120, ship.IsEvacuating());
-            if (!fightOn && screen.Contains("fightOnButton")) Play.More("wait 3", "click 320 370");
-            fightOn |= screen.Contains("fightOnButton");
+            if (!fightOn && screen.Contains("fightOnButton"))
+            {
+                Play.More("wait 3", "click 320 370");
+                fightOn = true;
+            }
         }
         Assert.True(fightOn);
         Assert.True(ship == null);   // away along its course
