@@ -274,7 +274,7 @@ public static class Scenes
             c.warningPrefab = warning.transform;
             c.explosionPrefab = explosion.transform;
             c.animated = true;
-            c.life = life; c.life3 = life * 2; c.life2 = life * 3;
+            c.life = life; c.life2 = life * 2; c.life3 = life * 3;
         });
         return e;
     }

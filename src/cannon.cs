@@ -323,7 +323,7 @@ public class cannon : MonoBehaviour {
 		if(life <= 0 && !destroyed) {
 			Instantiate(explosionPrefab, tForm.position, tForm.rotation);
 			destroyed = true;
-			levelStats.GameOver(0);
+			if(levelStats != null) levelStats.GameOver(0);
 }
 }
 		//plays an animation on the main cannon's animation component

@@ -187,7 +187,9 @@ public class enemyController : MonoBehaviour {
 		// fallout blocker
 		else if(collisionTag == "fallout")
 		{
-			// Falling out removes the enemy with no explosion and no points.
+			// Falling out removes the enemy and its warning marker with no explosion and no points.
+			if(warningTransform != null)
+				Destroy(warningTransform.gameObject);
 			Destroy(this.gameObject);
 		}
 		else if(collisionTag == "crane")

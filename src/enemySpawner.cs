@@ -41,13 +41,13 @@ public class enemySpawner : MonoBehaviour {
 			if(eScript != null)
 			{
 				// The roll is uniform from 0 to difficulty. At difficulty 8, a roll of 6 or more
-				// (a one-in-four chance) gives life2, a roll from 3 up to 6 gives life3, and a
+				// (a one-in-four chance) gives life3, a roll from 3 up to 6 gives life2, and a
 				// roll below 3 keeps the prefab's life.
 				float lifeAdd = Random.Range(0f, levelStats.difficulty);
 				if(lifeAdd >= lifeDiffcultyThreshold2)			// 3 life
-					eScript.life = eScript.life2;
-				else if(lifeAdd >= lifeDiffcultyThreshold1)		// 2 life
 					eScript.life = eScript.life3;
+				else if(lifeAdd >= lifeDiffcultyThreshold1)		// 2 life
+					eScript.life = eScript.life2;
 			}
 			
 		

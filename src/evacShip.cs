@@ -37,7 +37,6 @@ public class evacShip : MonoBehaviour {
 		tForm.rigidbody.isKinematic = false;
 		nextCheckpoint = courseScript.checkpoints[courseIndex].transform.position;
 		
-		levelStats.TruckHasLeft();
 	}
 	
 	public virtual bool IsEvacuating () {

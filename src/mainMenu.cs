@@ -6,7 +6,7 @@ public class mainMenu : MonoBehaviour
 {
     private GUISkin guiSkin;
     private AudioSource bgMusic;
-    private bool android = true;
+    private bool android = false;
     public GUISkin skinIPHONE;
     public GUISkin skinMEDIUM;
     public GUISkin skinIPHONE4;
@@ -748,7 +748,7 @@ public class mainMenu : MonoBehaviour
     {
         string rnd = null;
         float cs;
-        cs = Mathf.Floor(UnityEngine.Random.Range(1,10));
+        cs = Mathf.Floor(UnityEngine.Random.Range(1,11));
             if (cs == 1)
                 rnd = "Nancy";
             else if (cs == 2)

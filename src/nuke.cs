@@ -28,7 +28,7 @@ public class nuke : MonoBehaviour {
 		
 		
 		//Cloud making
-		float tunedSize = size * Mathf.Pow((1.15f - (expiry - Time.time) / (life )),2);			//Determines the projectile bomb "radius"
+		float tunedSize = size * Mathf.Pow((1.15f - Mathf.Max(expiry - Time.time, 0) / (life )),2);			//Determines the projectile bomb "radius"
 		tForm.localScale = new Vector3(tunedSize*20, 50, tunedSize*20);							// Sets the scale/expansion equal to to this function ^
 		
 		//Alpha after a set time

@@ -36,6 +36,21 @@ public class EnemyTests
     }
 
     [Fact]
+    public void AHigherDifficultyRollGivesMoreLife()
+    {
+        using var play = new Play();
+        play.Run(Play.ToFirstStage);
+        GameObject.Find("levelStatus").GetComponent<levelStatus>().difficulty = 30;   // four rolls in five reach 6
+        var lives = new System.Collections.Generic.Dictionary<enemyController, float>();
+        while (lives.Count < 10)
+        {
+            Play.More("wait 0.1");
+            foreach (var e in Play.All<enemyController>()) lives.TryAdd(e, e.life);
+        }
+        Assert.True(lives.Values.Count(l => l == 300) > lives.Values.Count(l => l == 200));   // 3 life above 2 life
+    }
+
+    [Fact]
     public void TheBossHaltsAndFiresMissilesWhoseHitShakesTakesAmmoResetsSpreadAndDamagesAndBombBeetlesShowShields()
     {
         using var play = new Play(Play.AllUnlocked);

@@ -158,6 +158,7 @@ public class MissionTests
                 screen = Play.FireAt(p.x, p.z) + Play.More("screen");
             }
             Assert.Equal(Time.timeSinceLevelLoad > 120, ship.IsEvacuating());
+            if (ship != null && ship.IsEvacuating()) Assert.Equal(ship.transform, GameObject.Find("levelStatus").GetComponent<levelStatus>().GetActiveTarget());   // still defended as it goes
             if (!fightOn && screen.Contains("fightOnButton"))
             {
                 Play.More("wait 3", "click 320 370");
