@@ -146,6 +146,7 @@ public class MissionTests
 
         play.Run(Play.ToStage(4));
         ship = Play.All<evacShip>().Single();
+        status = GameObject.Find("levelStatus").GetComponent<levelStatus>();
         bool fightOn = false;
         while (ship != null && Time.timeSinceLevelLoad < 140)
         {
@@ -158,7 +159,7 @@ public class MissionTests
                 screen = Play.FireAt(p.x, p.z) + Play.More("screen");
             }
             Assert.Equal(Time.timeSinceLevelLoad > 120, ship.IsEvacuating());
-            if (ship != null && ship.IsEvacuating()) Assert.Equal(ship.transform, GameObject.Find("levelStatus").GetComponent<levelStatus>().GetActiveTarget());   // still defended as it goes
+            if (ship != null && ship.IsEvacuating()) Assert.Equal(ship.transform, status.GetActiveTarget());   // still defended as it goes
             if (!fightOn && screen.Contains("fightOnButton"))
             {
                 Play.More("wait 3", "click 320 370");
@@ -167,7 +168,7 @@ public class MissionTests
         }
         Assert.True(fightOn);
         Assert.True(ship == null);   // away along its course
-        Assert.Equal(Play.Cannon.transform, GameObject.Find("levelStatus").GetComponent<levelStatus>().GetActiveTarget());
+        Assert.Equal(Play.Cannon.transform, status.GetActiveTarget());
     }
 }
 
