@@ -17,7 +17,7 @@ public class bombBeetleArmour : MonoBehaviour {
 	// Use this for initialization
 	public virtual void Awake () {
 		// The armour must sit two levels below the object that carries enemyController.
-		eController = (enemyController)transform.parent.parent.GetComponent(typeof(enemyController)) as enemyController;
+		eController = transform.parent.parent.GetComponent(typeof(enemyController)) as enemyController;
 		armorTform = transform;
 	}
 	

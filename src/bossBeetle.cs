@@ -30,7 +30,7 @@ public class bossBeetle : MonoBehaviour {
 	{
 		tform = transform;
 		
-		eController = (enemyController)tform.GetComponent(typeof(enemyController)) as enemyController;
+		eController = tform.GetComponent(typeof(enemyController)) as enemyController;
 		nextHalt = Time.time + haltInterval/eController.GetMultiplier();
 		
 		gun = tform.Find("Mesh/MainBody/gun").transform;
@@ -55,7 +55,7 @@ public class bossBeetle : MonoBehaviour {
 			// fire missile
 			Transform missile = Instantiate(missilePrefab, gun.position, gun.rotation) as Transform;
 	
-			enemyMissile missileScript = (enemyMissile)missile.GetComponent(typeof(enemyMissile)) as enemyMissile;
+			enemyMissile missileScript = missile.GetComponent(typeof(enemyMissile)) as enemyMissile;
 			Vector3 cannonPosition = GameObject.FindWithTag("cannon").transform.position;
 			// guide at cannon
 			missileScript.SetTarget(new Vector3(cannonPosition.x + Random.Range(-25f, 25f), cannonPosition.y,cannonPosition.z));

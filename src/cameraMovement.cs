@@ -71,13 +71,13 @@ public class cameraMovement : MonoBehaviour {
 		float antiShakedRoll = Mathf.Max(Mathf.Abs(nextRollDelta) - antiShakeThreshold, 0);
 		
 		if (antiShaked < antiShake) {
-			currentPitch += nextPitchDelta * Mathf.Pow(((float)antiShaked / (float)antiShake), 2);
+			currentPitch += nextPitchDelta * Mathf.Pow((antiShaked / antiShake), 2);
 		} else {
 			currentPitch = pitch;
 		}
 				
 		if (antiShakedRoll < antiShake) {
-			currentRoll += nextRollDelta * Mathf.Pow(((float)antiShakedRoll / (float)antiShake), 2);
+			currentRoll += nextRollDelta * Mathf.Pow((antiShakedRoll / antiShake), 2);
 		} else {
 			currentRoll = roll;
 		}

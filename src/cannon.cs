@@ -127,13 +127,13 @@ public class cannon : MonoBehaviour {
 	public virtual void Awake () {
 		tForm  = transform;
 		
-		GameObject ls = GameObject.FindWithTag("levelStatus") as GameObject;
+		GameObject ls = GameObject.FindWithTag("levelStatus");
 		if(ls != null) levelStats = ls.GetComponent<levelStatus>();
 		
 		leftCannon = tForm.Find("Head/Recoil/LeftCannon");
 		rightCannon = tForm.Find("Head/Recoil/RightCannon");
 		
-		flamesTform = tForm.Find("chargingFlames") as Transform;
+		flamesTform = tForm.Find("chargingFlames");
 		flamesAudio = flamesTform.audio;
 		
 		deadZoneBottom = (int)(Screen.height - Screen.width*0.10f);

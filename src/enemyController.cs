@@ -144,7 +144,7 @@ public class enemyController : MonoBehaviour {
 		// Turns at most turnSpeed times the multiplier in degrees per second; at 45 and multiplier
 		// 1, a 90-degree turn takes two seconds.
 		rigidbody.MoveRotation(Quaternion.RotateTowards(tForm.rotation, 
-				Quaternion.Euler(new Vector3(0,(float)assaultDirection,0)), 
+				Quaternion.Euler(new Vector3(0,assaultDirection,0)), 
 				turnSpeed*speedMultiplier*Time.deltaTime));
 	}
 	
@@ -174,14 +174,14 @@ public class enemyController : MonoBehaviour {
 			// 0 and keeps going.
 			if(kamikazi)
 			{
-				((barrier)(collision.gameObject.GetComponent(typeof(barrier))) as barrier).Damage(damage);
+				(collision.gameObject.GetComponent(typeof(barrier)) as barrier).Damage(damage);
 				
 				Explode();
 				return;
 			}
 			else
 			{
-				((barrier)(collision.gameObject.GetComponent(typeof(barrier))) as barrier).life = 0;
+				(collision.gameObject.GetComponent(typeof(barrier)) as barrier).life = 0;
 			}
 		}
 		// fallout blocker
@@ -194,33 +194,33 @@ public class enemyController : MonoBehaviour {
 		}
 		else if(collisionTag == "crane")
 		{
-			life -= ((crane)(collision.gameObject.GetComponent(typeof(crane))) as crane).GetDamage();
+			life -= (collision.gameObject.GetComponent(typeof(crane)) as crane).GetDamage();
 		}
 		// hit truck
 		else if(collisionTag == "evacTruck")
 		{
 			if(kamikazi)
 			{
-				((evacTruck)(collision.gameObject.GetComponent(typeof(evacTruck))) as evacTruck).life -= damage;
+				(collision.gameObject.GetComponent(typeof(evacTruck)) as evacTruck).life -= damage;
 				Explode();
 				return;
 			}
 			else
 			{
-				((evacTruck)(collision.gameObject.GetComponent(typeof(evacTruck))) as evacTruck).life = 0;
+				(collision.gameObject.GetComponent(typeof(evacTruck)) as evacTruck).life = 0;
 			}
 		}
 		else if(collisionTag == "evacTrailer")
 		{
 			if(kamikazi)
 			{
-				((evacTruck)(((HingeJoint)(collision.gameObject.hingeJoint)).connectedBody.GetComponent(typeof(evacTruck))) as evacTruck).life -= damage;
+				(collision.gameObject.hingeJoint.connectedBody.GetComponent(typeof(evacTruck)) as evacTruck).life -= damage;
 				Explode();
 				return;
 			}
 			else
 			{
-				((evacTruck)(((HingeJoint)(collision.gameObject.hingeJoint)).connectedBody.GetComponent(typeof(evacTruck))) as evacTruck).life = 0;
+				(collision.gameObject.hingeJoint.connectedBody.GetComponent(typeof(evacTruck)) as evacTruck).life = 0;
 			}
 		}
 		// hit ship
@@ -228,14 +228,14 @@ public class enemyController : MonoBehaviour {
 		{
 			if(kamikazi)
 			{
-				((evacShip)(collision.gameObject.GetComponent(typeof(evacShip))) as evacShip).life -= damage;
+				(collision.gameObject.GetComponent(typeof(evacShip)) as evacShip).life -= damage;
 				
 				Explode();
 				return;
 			}
 			else
 			{
-				((evacShip)(collision.gameObject.GetComponent(typeof(evacShip))) as evacShip).life = 0;
+				(collision.gameObject.GetComponent(typeof(evacShip)) as evacShip).life = 0;
 			}
 		}
 		else if(collisionTag == "cannon")
@@ -263,15 +263,15 @@ public class enemyController : MonoBehaviour {
 		if(triggerTag == "pierce shot")
 		{
 			// hit by projectile
-			life -= ((piercingShot)(collision.gameObject.GetComponent(typeof(piercingShot))) as piercingShot).damage;
+			life -= (collision.gameObject.GetComponent(typeof(piercingShot)) as piercingShot).damage;
 		}
 		else if(triggerTag == "explosive blast")
 		{
-			life -= ((explosiveBlast)(collision.gameObject.GetComponent(typeof(explosiveBlast))) as explosiveBlast).damage;
+			life -= (collision.gameObject.GetComponent(typeof(explosiveBlast)) as explosiveBlast).damage;
 		}
 		else if(triggerTag == "nuke")
 		{
-			life -= ((nuke)(collision.gameObject.GetComponent(typeof(nuke))) as nuke).GetDamage();
+			life -= (collision.gameObject.GetComponent(typeof(nuke)) as nuke).GetDamage();
 		}
 		else if(triggerTag == "enemyGuide")
 		{

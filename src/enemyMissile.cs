@@ -31,7 +31,7 @@ public class enemyMissile : MonoBehaviour
     {
         if (Time.time > expiry)
         {
-            Destroy((UnityEngine.Object)gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -111,7 +111,7 @@ public class enemyMissile : MonoBehaviour
     public virtual void Explode()
     {
         ((cannon)GameObject.FindWithTag("cannon").GetComponent(typeof(cannon))).HitEnemy();
-        Instantiate((UnityEngine.Object)explosionPrefab, transform.position, transform.rotation);
-        Destroy((UnityEngine.Object)gameObject);
+        Instantiate(explosionPrefab, transform.position, transform.rotation);
+        Destroy(gameObject);
     }
 }

@@ -67,7 +67,7 @@ public class nuke : MonoBehaviour {
 	}
 	
 	public void OnGUI() {
-		GUI.color = new Color(255, 255, 255, (float)((flash/255)));
+		GUI.color = new Color(255, 255, 255, flash/255);
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), whiteTex);
 	}
 	

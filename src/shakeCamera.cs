@@ -13,7 +13,7 @@ public class shakeCamera : MonoBehaviour {
 	{
 		if(go)
 		{
-			((cameraMovement)GameObject.Find("cameraPivot").GetComponent(typeof(cameraMovement)) as cameraMovement).shake += strength*0.01f;
+			(GameObject.Find("cameraPivot").GetComponent(typeof(cameraMovement)) as cameraMovement).shake += strength*0.01f;
 			go = false;
 		}
 	}

@@ -37,13 +37,13 @@ public virtual void  Start (){
 	displayPad = tForm.Find("UpgradePad/UpgradePad").transform;
 	
 	if(projectileType > 0){	//Texture for ammo, see what you're getting
-		(displayPlane.renderer as Renderer).material = projectileMaterials[projectileType-1];
+		displayPlane.renderer.material = projectileMaterials[projectileType-1];
 	}
 	else if(multiType > 0){
-		(displayPlane.renderer as Renderer).material = multiMaterials[multiType-1];
+		displayPlane.renderer.material = multiMaterials[multiType-1];
 	}
 	else{
-		(displayPlane.renderer as Renderer).material = ammoMaterial;
+		displayPlane.renderer.material = ammoMaterial;
 	}
 	
 	StartCoroutine(Activate());	//Allow time to be hit by initial missile

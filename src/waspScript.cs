@@ -41,7 +41,7 @@ public class waspScript : MonoBehaviour {
 		tform = transform;
 		bootyTform = tform.Find("booty").transform;
 		
-		eController = (enemyController)tform.GetComponent(typeof(enemyController)) as enemyController;
+		eController = tform.GetComponent(typeof(enemyController)) as enemyController;
 		nextHalt = Time.time + haltInterval/eController.GetMultiplier();
 		
 		exit = GameObject.Find("enemyExit").transform;
@@ -94,7 +94,7 @@ public class waspScript : MonoBehaviour {
 		string collisionTag = collision.gameObject.tag;
 		if(collisionTag == "cannon")
 		{
-			cannon cannonScript = (cannon)collision.gameObject.GetComponent(typeof(cannon)) as cannon;
+			cannon cannonScript = collision.gameObject.GetComponent(typeof(cannon)) as cannon;
 			booty = cannonScript.secondaryType;
 			
 			cannonScript.SubAmmo(10);
@@ -163,7 +163,7 @@ public class waspScript : MonoBehaviour {
 			
 			Transform upTransform = Instantiate(upgradePrefab, tform.position, tform.rotation) as Transform;
 			upTransform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
-			upgrade upScript = (upgrade)upTransform.GetComponent(typeof(upgrade)) as upgrade;
+			upgrade upScript = upTransform.GetComponent(typeof(upgrade)) as upgrade;
 			upScript.projectileType = booty;
 			upScript.ammo = 5;
 		}
