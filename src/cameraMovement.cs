@@ -41,11 +41,11 @@ public class cameraMovement : MonoBehaviour {
 		
 	 	
 		
-		pcPitch -= sensitivity * Input.GetAxisRaw("Vertical") * 1 * Time.deltaTime;
+		pcPitch -= sensitivity * Input.GetAxisRaw("Vertical") * Time.deltaTime;
 		if (pcPitch > pitchMax) pcPitch = pitchMax;
 		if (pcPitch < -pitchMax) pcPitch = -pitchMax;
 		
-		pcRoll += sensitivity * Input.GetAxisRaw("Horizontal") * 1 * Time.deltaTime;
+		pcRoll += sensitivity * Input.GetAxisRaw("Horizontal") * Time.deltaTime;
 		if (pcRoll > rollMax) pcRoll = rollMax;
 		if (pcRoll < -rollMax) pcRoll = -rollMax;
 		

@@ -244,14 +244,12 @@ public class cannon : MonoBehaviour {
 		}
 		}
 		if(destroyed) charge = 0;
-		if(coolDown > 0) coolDown -= 1 * Time.deltaTime;
+		if(coolDown > 0) coolDown -= Time.deltaTime;
 	}
 	public virtual void LateUpdate () {
 		
 		if(animatedSpread != spreadSelect){
-			int before = animatedSpread;
-			
-			switch(before) {
+			switch(animatedSpread) {
 				case 0:
 					switch(spreadSelect) {
 						case 1:
@@ -450,8 +448,7 @@ public virtual void AnimateCannon(string anim) {
 	}
 	
 	public virtual void ShootExplosive(Transform gun) {
-		Transform clip;
-		clip = Instantiate(explosivePrefab, gun.Find("barrelTip").transform.position, gun.rotation) as Transform;
+		Transform clip = Instantiate(explosivePrefab, gun.Find("barrelTip").transform.position, gun.rotation) as Transform;
 		explosiveShot instance = clip.GetComponent<explosiveShot>();
 		
 		instance.charge = 1 + charge;
@@ -460,9 +457,8 @@ public virtual void AnimateCannon(string anim) {
 	}
 	
 	public virtual void ShootPiercing(Transform gun) {
-		Transform clip;
 		Transform barrel = gun.Find("barrelTip").transform;
-		clip = Instantiate(piercePrefab, barrel.position, gun.rotation) as Transform;
+		Transform clip = Instantiate(piercePrefab, barrel.position, gun.rotation) as Transform;
 		piercingShot instance = clip.GetComponent<piercingShot>();
 		
 		//converting barrel to ray for raycast.
@@ -476,7 +472,7 @@ public virtual void AnimateCannon(string anim) {
 	}
 	
 	public virtual void ShootRapid (Transform gun) {
-		regularShot instance = (Instantiate(rapidPrefab, gun.Find("barrelTip").transform.position, gun.rotation) as Transform).GetComponent<regularShot>();
+		Instantiate(rapidPrefab, gun.Find("barrelTip").transform.position, gun.rotation);
 
 		SubAmmo(0.265f);
 	}
@@ -486,7 +482,6 @@ public virtual void AnimateCannon(string anim) {
 		
 			instance.charge = 1 + charge;
 			instance.SetDistance(tScript.GetDistance());
-			float tss = Mathf.Sqrt(1 + charge);
 		
 		SubAmmo(1);
 	}

@@ -330,7 +330,7 @@ public class enemyController : MonoBehaviour {
 		BroadcastMessage("Destroyed", 1, SendMessageOptions.DontRequireReceiver);
 		
 		// explode
-		Transform explosion = Instantiate(explosionPrefab, tForm.position+new Vector3(0,3,0), tForm.rotation) as Transform;
+		Instantiate(explosionPrefab, tForm.position+new Vector3(0,3,0), tForm.rotation);
 		
 		if(warningTransform != null)
 		{

@@ -51,16 +51,14 @@ public class evacShip : MonoBehaviour {
 		//keep the ship near its maximum speed.
 		if(evacuating) {
 			if(rigidbody.velocity.magnitude < 8){
-				int force = 2000;
-				Vector3 constantForce = cForce.relativeForce;
-				constantForce.z = force;
-				cForce.relativeForce = constantForce;
+				Vector3 relativeForce = cForce.relativeForce;
+				relativeForce.z = 2000;
+				cForce.relativeForce = relativeForce;
 			}
 			else {
-				int decrease = 200;
-				Vector3 cForce2 = cForce.relativeForce;
-				cForce2.z = decrease;
-				cForce.relativeForce = cForce2;
+				Vector3 relativeForce = cForce.relativeForce;
+				relativeForce.z = 200;
+				cForce.relativeForce = relativeForce;
 			}
 			
 		}
@@ -73,8 +71,6 @@ public class evacShip : MonoBehaviour {
 			rigidbody.constraints = RigidbodyConstraints.None;
 			Vector3 torque = cForce.relativeTorque;
 			torque.z = -30000;
-			cForce.relativeTorque = torque;
-			torque = cForce.relativeTorque;
 			torque.x = -30000;
 			cForce.relativeTorque = torque;
 			Vector3 fall = cForce.force;

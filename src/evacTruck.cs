@@ -42,16 +42,14 @@ public class evacTruck : MonoBehaviour{
 	public virtual void Update () {
 			if(evacuating) {
 				if(rigidbody.velocity.magnitude < 8){
-					int force = 2000;
-					Vector3 constantForce = cForce.relativeForce;
-					constantForce.z = force;
-					cForce.relativeForce = constantForce;
+					Vector3 relativeForce = cForce.relativeForce;
+					relativeForce.z = 2000;
+					cForce.relativeForce = relativeForce;
 				}
 				else {
-					int decrease = 200;
-					Vector3 cForce2 = cForce.relativeForce;
-					cForce2.z = decrease;
-					cForce.relativeForce = cForce2;
+					Vector3 relativeForce = cForce.relativeForce;
+					relativeForce.z = 200;
+					cForce.relativeForce = relativeForce;
 				}
 				
 			}

@@ -557,7 +557,7 @@ public class inGameGui : MonoBehaviour {
 			singleColumnPosY += buttonHeight + buttonSpacing;
 			rect = new Rect(4 * GX, singleColumnPosY, 8 * GX, 2 * GY);
 			GUI.DrawTexture(rect, greyBacking);
-			GUI.Box(rect, "" + levels.FormatTime(levels.GetMedal(medalType, mapNumber, 2)));
+			GUI.Box(rect, levels.FormatTime(levels.GetMedal(medalType, mapNumber, 2)));
 			
 			rect = new Rect(4.5f * GX, singleColumnPosY, 2 * GY, 2 * GY);
 			
@@ -568,7 +568,7 @@ public class inGameGui : MonoBehaviour {
 			
 			rect = new Rect(4 * GX, singleColumnPosY, 8 * GX, 2 * GY);
 			GUI.DrawTexture(rect, greyBacking);
-			GUI.Box(rect, "" + levels.FormatTime(levels.GetMedal(medalType, mapNumber, 1)));
+			GUI.Box(rect, levels.FormatTime(levels.GetMedal(medalType, mapNumber, 1)));
 			
 			rect = new Rect(4.5f * GX, singleColumnPosY, 2 * GY, 2 * GY);
 			GUI.DrawTexture(rect, medalTextures[1]);
@@ -578,7 +578,7 @@ public class inGameGui : MonoBehaviour {
 			
 			rect = new Rect(4 * GX, singleColumnPosY, 8 * GX, 2 * GY);
 			GUI.DrawTexture(rect, greyBacking);
-			GUI.Box(rect, "" + levels.FormatTime(levels.GetMedal(medalType, mapNumber, 0)));
+			GUI.Box(rect, levels.FormatTime(levels.GetMedal(medalType, mapNumber, 0)));
 			
 			rect = new Rect(4.5f * GX, singleColumnPosY, 2 * GY, 2 * GY);
 			GUI.DrawTexture(rect, medalTextures[0]);

@@ -127,23 +127,17 @@ public class mainMenu : MonoBehaviour
     
     public virtual void InitializeLevelStatus()
     {
-        int i;
-        i = 0;
-        int tempScore_level;
-        tempScore_level = 0;
-        int tempNukeCheck;
-        tempNukeCheck = 0;
-        int tempAmmoCheck;
-        tempAmmoCheck = 0;
-        int tempLevelsUnlocked;
+        int tempScore_level = 0;
+        int tempNukeCheck = 0;
+        int tempAmmoCheck = 0;
         
         //variable to keep track of how many Levels were previously unlocked before loading 
-        tempLevelsUnlocked = InitPref("LevelsUnlocked",1);
+        int tempLevelsUnlocked = InitPref("LevelsUnlocked",1);
         
         //basically an if not (playerprefs.haskey (asset))
         
         //takes every level and checks to see if it has been unlocked previously; youll notice if youve look at the script that sets the status of an individual level,, the corresponding PlayerPref is updated (e.g PlayerPrefs.SetInt(StageName,1);) 
-        for (i = 0; i < 5; i++)
+        for (int i = 0; i < 5; i++)
         {
             levels.locations[i].s1unlocked = InitPref("SceneUnlocked_" + levels.locations[i].stage1scene, levels.locations[i].s1unlocked);
             levels.locations[i].s2unlocked = InitPref("SceneUnlocked_" + levels.locations[i].stage2scene, levels.locations[i].s2unlocked);
@@ -226,7 +220,7 @@ public class mainMenu : MonoBehaviour
         bool init;
         if (PlayerPrefs.HasKey(str))
         {
-            init = PlayerPrefs.GetInt(str) == 1 && true;
+            init = PlayerPrefs.GetInt(str) == 1;
         }
         else
         {
@@ -290,8 +284,7 @@ public class mainMenu : MonoBehaviour
     
     public virtual void Update()
     {
-        int sound;
-        sound = 0;
+        int sound = 0;
         sound += mMain.fly(transitionSpeed);
         sound += mInfo.fly(transitionSpeed);
         sound += mHighScores.fly(transitionSpeed);
@@ -584,8 +577,7 @@ public class mainMenu : MonoBehaviour
         GUI.Box(pos, "TOP 10 HIGH SCORES:\n" + hscoreTable, guiSkin.textArea);
         
         //Medal Awarded
-        int m;
-        m = levels.GiveMedal(hScoreLocation, hScoreStage-1, (int)f);
+        int m = levels.GiveMedal(hScoreLocation, hScoreStage-1, (int)f);
         if (m > 0)
         {
             pos = new Rect(12 * GX, 9 * GY, 2 * GY, 2 * GY);
@@ -597,11 +589,9 @@ public class mainMenu : MonoBehaviour
     public virtual string GetHighscoreTable()
     {
         string scoreStr = null;
-        int i;
-        i = hScoreStage;
-        if (i == 1) 
+        if (hScoreStage == 1) 
         scoreStr = HighScores.ScoresToString(levels.locations[hScoreLocation].stage1scene);
-        else if (i == 2)
+        else if (hScoreStage == 2)
         scoreStr = HighScores.ScoresToString(levels.locations[hScoreLocation].stage2scene);
         
         return scoreStr;
@@ -747,8 +737,7 @@ public class mainMenu : MonoBehaviour
     public virtual string RandomName()
     {
         string rnd = null;
-        float cs;
-        cs = Mathf.Floor(UnityEngine.Random.Range(1,11));
+        int cs = UnityEngine.Random.Range(1,11);
             if (cs == 1)
                 rnd = "Nancy";
             else if (cs == 2)

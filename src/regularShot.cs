@@ -27,15 +27,14 @@ public class regularShot : MonoBehaviour {
 			break;
 		case "obstacle":
 			obstacle obstacle = collision.gameObject.GetComponent(typeof(obstacle)) as obstacle;
-			obstacle.life   =    (int)     (obstacle.life - damage);
+			obstacle.life = (int)(obstacle.life - damage);
 			obstacle.rigidbody.AddForceAtPosition(tForm.rigidbody.velocity * damage * 0.075f, tForm.position, ForceMode.Impulse);
 			break;
 		case "target":
 			(collision.gameObject.transform.parent.parent.GetComponent(typeof(tutorialTarget)) as tutorialTarget).Hit(damage);
 			break;
 		case "boulder":
-			(collision.gameObject.GetComponent(typeof(boulder)) as boulder).life   =    (int)     ((collision.gameObject.GetComponent(typeof(boulder)) as boulder).life 
-				- damage);
+			(collision.gameObject.GetComponent(typeof(boulder)) as boulder).life = (int)((collision.gameObject.GetComponent(typeof(boulder)) as boulder).life - damage);
 			break;
 		case "crane":
 			(collision.gameObject.GetComponent(typeof(crane)) as crane).Hit(damage);

@@ -53,7 +53,7 @@ public class splashScreenFader : MonoBehaviour
 	{
 		// if we started, then we can do feedin
 		if(started && fader < 1)
-			fader += 1 * Time.deltaTime;
+			fader += Time.deltaTime;
 		
 		// if it's time to change, or we have a mouse input we can forget doing everything else
 		if(Time.time > nextChange || Input.GetMouseButton(0))
@@ -66,7 +66,7 @@ public class splashScreenFader : MonoBehaviour
 		{
 			// Fading out starts as soon as the mouse is held, so a tap skips the rest of the hold
 			// time.
-			fader -= 1 * Time.deltaTime;
+			fader -= Time.deltaTime;
 			if(fader <= 0)
 			{
 				started = true;

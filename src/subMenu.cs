@@ -21,7 +21,7 @@ public class subMenu
     
     public virtual bool isActive()
     {
-        return (activeState == 0) ? false : true;
+        return activeState != 0;
     }
     
     public virtual int position()
@@ -69,8 +69,7 @@ public class subMenu
             if (xPosition > Screen.width)
                 activeState = 0;
         }
-        int returnSound;
-        returnSound = sound;
+        int returnSound = sound;
         sound = 0;
         
         return returnSound;
@@ -78,6 +77,6 @@ public class subMenu
     
     public virtual bool idle()
     {
-        return (Mathf.Abs(xPosition) < 1) ? true : false;
+        return Mathf.Abs(xPosition) < 1;
     }
 }

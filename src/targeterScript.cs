@@ -36,22 +36,19 @@ public virtual void  Update (){
 	}
 	else{	//Fade out?
 		float t = expiry - Time.time;
-		float a = t;
 		Color color = tForm.renderer.material.color;
-		color.a = a;
+		color.a = t;
 		tForm.renderer.material.color = color;
 		
 		if(spreadLeft != null){
-			a = t;
 			Color colorLeft = spreadLeft.renderer.material.color;
-			colorLeft.a = a;
+			colorLeft.a = t;
 			spreadLeft.renderer.material.color = colorLeft;
 		}
 		
 		if(spreadRight != null){
-			a = t;
 			Color colorRight = spreadRight.renderer.material.color;
-			colorRight.a = a;
+			colorRight.a = t;
 			spreadRight.renderer.material.color = colorRight;
 		}
 	}
@@ -116,7 +113,6 @@ public virtual void  SetSpread ( Vector3 pos, float dist, Transform gun  ){
 	float angle = Quaternion.LookRotation(tForm.position - gun.position).eulerAngles.y;
 	spreadLeft.position = tForm.position + new Vector3(offset * Mathf.Sin((angle - 90) * Mathf.Deg2Rad), 0, offset * Mathf.Cos((angle - 90) * Mathf.Deg2Rad));
 	
-	angle = Quaternion.LookRotation(tForm.position - gun.position).eulerAngles.y;
 	spreadRight.position = tForm.position + new Vector3(offset * Mathf.Sin((angle + 90) * Mathf.Deg2Rad), 0, offset * Mathf.Cos((angle + 90) * Mathf.Deg2Rad));
 }
 

@@ -69,7 +69,7 @@ public virtual void  Update (){
 		else if(started){
 			bool success = true;
 			foreach(targetObj n in targets){	//Hit't 'em all?
-				if(!((n.GetScript().IsShot() as bool?) ?? false)){
+				if(!n.GetScript().IsShot()){
 					success = false;
 				}
 			}

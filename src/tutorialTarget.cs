@@ -14,7 +14,7 @@ public class tutorialTarget : MonoBehaviour
 	private bool open;
 	private float openTime = 5;
 	
-	private object shot;
+	private bool shot;
 	
 	public Transform explosionPrefab;
 	
@@ -41,7 +41,7 @@ public virtual void  OpenUp ( float hitPoints  ){
 }
 
 //Returns hit status
-public virtual object IsShot (){
+public virtual bool IsShot (){
 	return shot;
 }
 
