@@ -68,65 +68,65 @@ public class HighScores : MonoBehaviour
 
     public static string GetScoreName(int scene, int index) // Scores
     {
-        string scoreName = "Sc" + scene + "Score" + index + "Name";
-        if (PlayerPrefs.HasKey(scoreName))
+        string key = "Sc" + scene + "Score" + index + "Name";
+        if (PlayerPrefs.HasKey(key))
         {
-            return PlayerPrefs.GetString(scoreName);
+            return PlayerPrefs.GetString(key);
         }
         return string.Empty;
     }
 
     public static int GetScore(int scene, int index) // Scores
     {
-        string scoreName = "Sc" + scene + "Score" + index;
-        if (PlayerPrefs.HasKey(scoreName))
+        string key = "Sc" + scene + "Score" + index;
+        if (PlayerPrefs.HasKey(key))
         {
-            return PlayerPrefs.GetInt(scoreName);
+            return PlayerPrefs.GetInt(key);
         }
         return 0;
     }
 
     public static string GetTimeName(int scene, int index) // Times
     {
-        string scoreName = "Sc" + scene + "Score" + index + "Name";
-        if (PlayerPrefs.HasKey(scoreName))
+        string key = "Sc" + scene + "Score" + index + "Name";
+        if (PlayerPrefs.HasKey(key))
         {
-            return PlayerPrefs.GetString(scoreName);
+            return PlayerPrefs.GetString(key);
         }
         return string.Empty;
     }
 
     public static int GetTime(int scene, int index) // Times
     {
-        string scoreName = "Sc" + scene + "Score" + index;
-        if (PlayerPrefs.HasKey(scoreName))
+        string key = "Sc" + scene + "Score" + index;
+        if (PlayerPrefs.HasKey(key))
         {
-            return PlayerPrefs.GetInt(scoreName);
+            return PlayerPrefs.GetInt(key);
         }
         return 0;
     }
 
     public static string ScoresToString(int scene)
     {
-        string sTemp = string.Empty;
+        string table = string.Empty;
         for (int i = 0; i < maxScores; i++)
         {
             string highScoreName = GetScoreName(scene, i);
             if (highScoreName != string.Empty)
-                sTemp += (i + 1) + " - " + highScoreName + ": " + GetScore(scene, i) + "\n";
+                table += (i + 1) + " - " + highScoreName + ": " + GetScore(scene, i) + "\n";
         }
-        return sTemp;
+        return table;
     }
 
     public static string TimesToString(int scene)
     {
-        string sTemp = string.Empty;
+        string table = string.Empty;
         for (int i = 0; i < maxScores; i++)
         {
             string highScoreName = GetTimeName(scene, i);
             if (highScoreName != string.Empty)
-                sTemp += (i + 1) + " - " + highScoreName + ": " + GetTime(scene, i) + "\n";
+                table += (i + 1) + " - " + highScoreName + ": " + GetTime(scene, i) + "\n";
         }
-        return sTemp;
+        return table;
     }
 }

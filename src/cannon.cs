@@ -448,8 +448,8 @@ public virtual void AnimateCannon(string anim) {
 	}
 	
 	public virtual void ShootExplosive(Transform gun) {
-		Transform clip = Instantiate(explosivePrefab, gun.Find("barrelTip").transform.position, gun.rotation) as Transform;
-		explosiveShot instance = clip.GetComponent<explosiveShot>();
+		Transform shot = Instantiate(explosivePrefab, gun.Find("barrelTip").transform.position, gun.rotation) as Transform;
+		explosiveShot instance = shot.GetComponent<explosiveShot>();
 		
 		instance.charge = 1 + charge;
 		
@@ -458,8 +458,8 @@ public virtual void AnimateCannon(string anim) {
 	
 	public virtual void ShootPiercing(Transform gun) {
 		Transform barrel = gun.Find("barrelTip").transform;
-		Transform clip = Instantiate(piercePrefab, barrel.position, gun.rotation) as Transform;
-		piercingShot instance = clip.GetComponent<piercingShot>();
+		Transform shot = Instantiate(piercePrefab, barrel.position, gun.rotation) as Transform;
+		piercingShot instance = shot.GetComponent<piercingShot>();
 		
 		//converting barrel to ray for raycast.
 		Ray ray = new Ray(barrel.position, gun.forward);

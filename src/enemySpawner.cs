@@ -19,8 +19,8 @@ public class enemySpawner : MonoBehaviour {
 	// on 0, it's 1, 2 and 3 life
 	// overwrites
 	// it would have been better to calculate this, but it's easier to just do this.
-	private float lifeDiffcultyThreshold1 = 3;
-	private float lifeDiffcultyThreshold2 = 6;
+	private float lifeDifficultyThreshold1 = 3;
+	private float lifeDifficultyThreshold2 = 6;
 	
 	// Use this for initialization
 	public virtual void Awake () 
@@ -44,9 +44,9 @@ public class enemySpawner : MonoBehaviour {
 				// (a one-in-four chance) gives life3, a roll from 3 up to 6 gives life2, and a
 				// roll below 3 keeps the prefab's life.
 				float lifeAdd = Random.Range(0f, levelStats.difficulty);
-				if(lifeAdd >= lifeDiffcultyThreshold2)			// 3 life
+				if(lifeAdd >= lifeDifficultyThreshold2)			// 3 life
 					eScript.life = eScript.life3;
-				else if(lifeAdd >= lifeDiffcultyThreshold1)		// 2 life
+				else if(lifeAdd >= lifeDifficultyThreshold1)		// 2 life
 					eScript.life = eScript.life2;
 			}
 			

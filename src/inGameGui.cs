@@ -174,9 +174,9 @@ public class inGameGui : MonoBehaviour {
 		}
 		else {
 			//Menu button
-			float pauseButtonwWidth = Screen.height * 0.085f;
-			float pauseButtonStartY = Screen.width * 0.82f;
-			rect = new Rect(pauseButtonStartY, 0, Screen.width - pauseButtonStartY, pauseButtonwWidth);
+			float pauseButtonHeight = Screen.height * 0.085f;
+			float pauseButtonStartX = Screen.width * 0.82f;
+			rect = new Rect(pauseButtonStartX, 0, Screen.width - pauseButtonStartX, pauseButtonHeight);
 			if (GUI.Button(rect, string.Empty) || (android && Input.GetKeyDown(KeyCode.Menu))) {
 				mGame.open(1);
 			}
@@ -272,17 +272,17 @@ public class inGameGui : MonoBehaviour {
 		float newY = Screen.height - buttonStartY - buttonWidth;
 		Rect upgradeButtonRect = new Rect();
 		Vector3 newCoords = new Vector3();
-		GUIContent guiConent = null;
+		GUIContent guiContent = null;
 		if (projectileOnOffer != null) {
 			newCoords = Vector3.Lerp(projectileOnOffer.GetScreenCoordinates(), new Vector3(newX, newY), projectileOnOffer.GetCoordinateLerp());
 			upgradeButtonRect = new Rect(newCoords.x, newCoords.y, buttonWidth, buttonWidth);
 			
 			if (upgradeFlasher || projectileOnOffer.GetCoordinateLerp() < 1.0f)
-				guiConent = new GUIContent(GetProjImage(projectileOnOffer.projectileType));
+				guiContent = new GUIContent(GetProjImage(projectileOnOffer.projectileType));
 			else
-				guiConent = new GUIContent(string.Empty);
+				guiContent = new GUIContent(string.Empty);
 			
-			if (GUI.Button(upgradeButtonRect, guiConent)) {
+			if (GUI.Button(upgradeButtonRect, guiContent)) {
 				projectileOnOffer.GiveUpgrade();
 				projectileOnOffer = null;
 			}
@@ -295,11 +295,11 @@ public class inGameGui : MonoBehaviour {
 			upgradeButtonRect = new Rect(newCoords.x, newCoords.y, buttonWidth, buttonWidth);
 			
 			if (upgradeFlasher || multiShotOnOffer.GetCoordinateLerp() < 1.0f)
-				guiConent = new GUIContent(GetSpreadImage(multiShotOnOffer.multiType));
+				guiContent = new GUIContent(GetSpreadImage(multiShotOnOffer.multiType));
 			else
-				guiConent = new GUIContent(string.Empty);
+				guiContent = new GUIContent(string.Empty);
 			
-			if (GUI.Button(upgradeButtonRect, guiConent)) {
+			if (GUI.Button(upgradeButtonRect, guiContent)) {
 				multiShotOnOffer.GiveUpgrade();
 				multiShotOnOffer = null;
 			}
@@ -499,7 +499,7 @@ public class inGameGui : MonoBehaviour {
 			}
 		}
 		else {
-			int medalType = levels.scenes[Application.loadedLevel,0];
+			int locationIndex = levels.scenes[Application.loadedLevel,0];
 			int mapNumber = levels.scenes[Application.loadedLevel,1];
 			
 			singleColumnPosY = 0 * GY; //0 is where the header starts.
@@ -516,7 +516,7 @@ public class inGameGui : MonoBehaviour {
 			GUI.DrawTexture(rect, greyBacking);
 			GUI.Box(rect, levels.FormatTime(Time.timeSinceLevelLoad));
 			
-			int currentMedal = levels.GiveMedal(medalType, mapNumber, (int)Time.timeSinceLevelLoad);
+			int currentMedal = levels.GiveMedal(locationIndex, mapNumber, (int)Time.timeSinceLevelLoad);
 			rect = new Rect(4 * GX, (singleColumnPosY - (0.3f * GY)), 2.6f * GX, 2.6f * GX);
 			if (currentMedal > 0)
 				GUI.DrawTexture(rect, medalTextures[currentMedal-1]);
@@ -557,7 +557,7 @@ public class inGameGui : MonoBehaviour {
 			singleColumnPosY += buttonHeight + buttonSpacing;
 			rect = new Rect(4 * GX, singleColumnPosY, 8 * GX, 2 * GY);
 			GUI.DrawTexture(rect, greyBacking);
-			GUI.Box(rect, levels.FormatTime(levels.GetMedal(medalType, mapNumber, 2)));
+			GUI.Box(rect, levels.FormatTime(levels.GetMedal(locationIndex, mapNumber, 2)));
 			
 			rect = new Rect(4.5f * GX, singleColumnPosY, 2 * GY, 2 * GY);
 			
@@ -568,7 +568,7 @@ public class inGameGui : MonoBehaviour {
 			
 			rect = new Rect(4 * GX, singleColumnPosY, 8 * GX, 2 * GY);
 			GUI.DrawTexture(rect, greyBacking);
-			GUI.Box(rect, levels.FormatTime(levels.GetMedal(medalType, mapNumber, 1)));
+			GUI.Box(rect, levels.FormatTime(levels.GetMedal(locationIndex, mapNumber, 1)));
 			
 			rect = new Rect(4.5f * GX, singleColumnPosY, 2 * GY, 2 * GY);
 			GUI.DrawTexture(rect, medalTextures[1]);
@@ -578,7 +578,7 @@ public class inGameGui : MonoBehaviour {
 			
 			rect = new Rect(4 * GX, singleColumnPosY, 8 * GX, 2 * GY);
 			GUI.DrawTexture(rect, greyBacking);
-			GUI.Box(rect, levels.FormatTime(levels.GetMedal(medalType, mapNumber, 0)));
+			GUI.Box(rect, levels.FormatTime(levels.GetMedal(locationIndex, mapNumber, 0)));
 			
 			rect = new Rect(4.5f * GX, singleColumnPosY, 2 * GY, 2 * GY);
 			GUI.DrawTexture(rect, medalTextures[0]);

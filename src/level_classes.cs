@@ -63,10 +63,10 @@ public class level_classes : MonoBehaviour {
 		return medals[location][stage][medal];
 	}
 
-	public int GiveMedal(int loc, int stge, int time) {
-		return time >= GetMedal(loc, stge, (int)medal.bronze - 1) 
-			? ( time >= GetMedal(loc, stge, (int)medal.silver - 1)
-			    ? (time >= GetMedal(loc, stge, (int)medal.gold - 1) ? (int)medal.gold : (int)medal.silver)
+	public int GiveMedal(int loc, int stage, int time) {
+		return time >= GetMedal(loc, stage, (int)medal.bronze - 1) 
+			? ( time >= GetMedal(loc, stage, (int)medal.silver - 1)
+			    ? (time >= GetMedal(loc, stage, (int)medal.gold - 1) ? (int)medal.gold : (int)medal.silver)
 			    : (int)medal.bronze)
 			: (int)medal.nomedal;
 	}

@@ -127,12 +127,12 @@ public class mainMenu : MonoBehaviour
     
     public virtual void InitializeLevelStatus()
     {
-        int tempScore_level = 0;
-        int tempNukeCheck = 0;
-        int tempAmmoCheck = 0;
+        int stagesUnlocked = 0;
+        int stagesSurvived = 0;
+        int goldMedals = 0;
         
         //variable to keep track of how many Levels were previously unlocked before loading 
-        int tempLevelsUnlocked = InitPref("LevelsUnlocked",1);
+        int levelsUnlockedBefore = InitPref("LevelsUnlocked",1);
         
         //basically an if not (playerprefs.haskey (asset))
         
@@ -156,36 +156,36 @@ public class mainMenu : MonoBehaviour
             
             //in a for loop so this is how many levels are currently unlocked
             if (levels.locations[i].s1unlocked)
-                tempScore_level++;
+                stagesUnlocked++;
             if (levels.locations[i].s2unlocked)
-                tempScore_level++;
+                stagesUnlocked++;
             
             //how many stages a player has survived 
             if (topTimes[i,0] > 0)
-                tempNukeCheck++;
+                stagesSurvived++;
             if (topTimes[i,1] > 0)
-                tempNukeCheck++;
+                stagesSurvived++;
             
             //operation to count the # of gold medals awarded, if every stage has gold it unlocks Infinite Ammo
             if (levels.locations[i].s1medal == 3)
-                tempAmmoCheck++;
+                goldMedals++;
             if (levels.locations[i].s2medal == 3)
-                tempAmmoCheck++;
+                goldMedals++;
         }
         
         //defining how many levels were available before this load to track new levels
-        //-init (tempLevelsUnlocked is the variable that holds the info from the playerprefs LevelsUnlocked (which is where the number of levels previously unlocked is tracked
+        //-init (levelsUnlockedBefore is the variable that holds the info from the playerprefs LevelsUnlocked (which is where the number of levels previously unlocked is tracked
         
-        if (tempScore_level > tempLevelsUnlocked)
+        if (stagesUnlocked > levelsUnlockedBefore)
         {
             //close previous menu window
             mMain.close(-1);
             mLevelUnlocked.open(1);
-            PlayerPrefs.SetInt("LevelsUnlocked", tempScore_level);
+            PlayerPrefs.SetInt("LevelsUnlocked", stagesUnlocked);
         }
 
         //if all 10 missions have been survived, unlock nuke
-        if (tempNukeCheck == 10 )
+        if (stagesSurvived == 10 )
         {
             //global for nuke to unlock the Nuke ability in a game
             globals.nukeUnlocked = true;
@@ -201,7 +201,7 @@ public class mainMenu : MonoBehaviour
         }
 
         //unlocks infinite ammo if all 10 missions have a gold medal
-        if (tempAmmoCheck == 10 )
+        if (goldMedals == 10 )
         {
             //global for infinite ammo to unlock the ammo ability in a game 
             globals.infiniteAmmoUnlocked = true;
@@ -312,11 +312,11 @@ public class mainMenu : MonoBehaviour
     
     public virtual void mainWindow(int windowID)
     {
-        int nameX = (int)(4.5F * GX);
-        int nameWidth = (int)(7 * GX);
-        int nameHeight = (int)(3.5F * GY);
-        int nameMargin = (int)(0 * GY);
-        int nameY = (int)(4 * GY);
+        int buttonX = (int)(4.5F * GX);
+        int buttonWidth = (int)(7 * GX);
+        int buttonHeight = (int)(3.5F * GY);
+        int buttonMargin = (int)(0 * GY);
+        int buttonY = (int)(4 * GY);
 
         Rect pos = new Rect();
         
@@ -328,18 +328,18 @@ public class mainMenu : MonoBehaviour
         GUI.DrawTexture(titleRect, mainTitle);
         
         //Player Name Label
-        GUI.DrawTexture(new Rect(4.5F * GX, nameY,nameWidth, nameHeight/2), playerNameLabel);
+        GUI.DrawTexture(new Rect(4.5F * GX, buttonY,buttonWidth, buttonHeight/2), playerNameLabel);
         
         //Input box for player name
-        nameY += (int)(2 * GY + nameMargin);
-        playerName = GUI.TextField(new Rect(3 * GX, nameY, 10 * GX, 2 * GY), playerName, 15);
+        buttonY += (int)(2 * GY + buttonMargin);
+        playerName = GUI.TextField(new Rect(3 * GX, buttonY, 10 * GX, 2 * GY), playerName, 15);
         
         if (GUI.changed)
             PlayerPrefs.SetString("Player Name", playerName);
         
         //Start button
-        nameY += (int)(3 * GY + nameMargin);
-        pos = new Rect(nameX, nameY, nameWidth, nameHeight);
+        buttonY += (int)(3 * GY + buttonMargin);
+        pos = new Rect(buttonX, buttonY, buttonWidth, buttonHeight);
         GUI.DrawTexture(pos, startButton);
         if (GUI.Button(pos, string.Empty))
         {
@@ -349,7 +349,7 @@ public class mainMenu : MonoBehaviour
         
         //Nuke Menu Button
         //Only present once it is unlocked
-        pos = new Rect(1 * GX, nameY, 3 * GX, 3 * GX);
+        pos = new Rect(1 * GX, buttonY, 3 * GX, 3 * GX);
         if (globals.nukeUnlocked)
         {
             GUI.DrawTexture(pos, nukeAvailable);
@@ -364,7 +364,7 @@ public class mainMenu : MonoBehaviour
         
         //Infinite Ammo Menu Button
         //Only present once it is unlocked
-        pos = new Rect(12 * GX, nameY, 3 * GX, 3 * GX);
+        pos = new Rect(12 * GX, buttonY, 3 * GX, 3 * GX);
         if (globals.infiniteAmmoUnlocked)
         {
             if (globals.infiniteAmmoEnabled)
@@ -384,15 +384,15 @@ public class mainMenu : MonoBehaviour
             GUI.DrawTexture(pos, bonusLocked);
         
         //Tutorial level
-        nameY += nameHeight + nameMargin;
-        pos = new Rect(nameX, nameY, nameWidth, nameHeight);
+        buttonY += buttonHeight + buttonMargin;
+        pos = new Rect(buttonX, buttonY, buttonWidth, buttonHeight);
         GUI.DrawTexture(pos, tutorialButton);
         if (GUI.Button(pos, string.Empty))
             globals.LoadLevel(tutorialLevel);
         
         //Info Button
-        nameY += nameHeight + nameMargin;
-        pos = new Rect(nameX, nameY, nameWidth, nameHeight);
+        buttonY += buttonHeight + buttonMargin;
+        pos = new Rect(buttonX, buttonY, buttonWidth, buttonHeight);
         GUI.DrawTexture(pos, infoButton);
         if (GUI.Button(pos, string.Empty))
         {
@@ -402,8 +402,8 @@ public class mainMenu : MonoBehaviour
         }
         
         //HighScores button
-        nameY += nameHeight + nameMargin;
-        pos = new Rect(nameX, nameY, nameWidth, nameHeight);
+        buttonY += buttonHeight + buttonMargin;
+        pos = new Rect(buttonX, buttonY, buttonWidth, buttonHeight);
         GUI.DrawTexture(pos, highScoresButton);
         if (GUI.Button(pos, string.Empty))
         {
@@ -413,8 +413,8 @@ public class mainMenu : MonoBehaviour
         }
         
         //Sound Options buttons
-        nameY+=(int)(0.25F * GY);
-        pos = new Rect(1 * GX, nameY, 3 * GX, 3 * GX);
+        buttonY+=(int)(0.25F * GY);
+        pos = new Rect(1 * GX, buttonY, 3 * GX, 3 * GX);
         if (!globals.soundEffects)
         {
             GUI.DrawTexture(pos, sEffectsOffButton);
@@ -439,7 +439,7 @@ public class mainMenu : MonoBehaviour
             }
 
         // Music Options buttons
-        pos = new Rect(12 * GX, nameY, 3 * GX, 3 * GX);
+        pos = new Rect(12 * GX, buttonY, 3 * GX, 3 * GX);
         if (!globals.music)
         {
         	GUI.DrawTexture(pos, musicOffButton);
@@ -465,28 +465,28 @@ public class mainMenu : MonoBehaviour
     
     public virtual void infoWindow(int windowID)
     {
-        Rect nextPos = new Rect();
+        Rect pos = new Rect();
         
         GUI.DrawTexture(new Rect(0, 0, 16 * GX, 22 * GY), gameInfo[infoPage]);
         
         //Previous Info Page
-        nextPos = new Rect(6 * GX, 21 * GY, 4.5F * GX, 3 * GY);
-        GUI.DrawTexture(nextPos, infoPrevious);
-        if (GUI.Button(nextPos, string.Empty))
+        pos = new Rect(6 * GX, 21 * GY, 4.5F * GX, 3 * GY);
+        GUI.DrawTexture(pos, infoPrevious);
+        if (GUI.Button(pos, string.Empty))
             if (infoPage > 0)
                 infoPage--;
         
         //Next Info Page
-        nextPos = new Rect(10.5F * GX, 21 * GY, 4.5F * GX, 3 * GY);
-        GUI.DrawTexture(nextPos, infoNext);
-        if (GUI.Button(nextPos, string.Empty))
+        pos = new Rect(10.5F * GX, 21 * GY, 4.5F * GX, 3 * GY);
+        GUI.DrawTexture(pos, infoNext);
+        if (GUI.Button(pos, string.Empty))
             if (infoPage < gameInfo.Length - 1)
                 infoPage++;
         
         // Back button
-        nextPos = backButtonRect;
-        GUI.DrawTexture(nextPos, backButton);
-        if (GUI.Button(nextPos, string.Empty) || (android && Input.GetKeyDown(KeyCode.Escape)))
+        pos = backButtonRect;
+        GUI.DrawTexture(pos, backButton);
+        if (GUI.Button(pos, string.Empty) || (android && Input.GetKeyDown(KeyCode.Escape)))
         {
             mInfo.close(1);
             mMain.open(-1);
@@ -566,10 +566,10 @@ public class mainMenu : MonoBehaviour
         }
         
         //Survival time label
-        float f = topTimes[hScoreLocation, hScoreStage - 1];
+        float topTime = topTimes[hScoreLocation, hScoreStage - 1];
         pos = new Rect(2 * GX, 9 * GY, 12 * GX, 1 * GY);
         GUI.DrawTexture(pos, GreyBacking);
-        GUI.Box(pos, "LONGEST SURVIVAL TIME: " + levels.FormatTime(f), guiSkin.textArea);
+        GUI.Box(pos, "LONGEST SURVIVAL TIME: " + levels.FormatTime(topTime), guiSkin.textArea);
         
         //High scores label
         pos = new Rect(2 * GX, 10 * GY, 12 * GX, 10 * GY);
@@ -577,7 +577,7 @@ public class mainMenu : MonoBehaviour
         GUI.Box(pos, "TOP 10 HIGH SCORES:\n" + hscoreTable, guiSkin.textArea);
         
         //Medal Awarded
-        int m = levels.GiveMedal(hScoreLocation, hScoreStage-1, (int)f);
+        int m = levels.GiveMedal(hScoreLocation, hScoreStage-1, (int)topTime);
         if (m > 0)
         {
             pos = new Rect(12 * GX, 9 * GY, 2 * GY, 2 * GY);
@@ -601,11 +601,11 @@ public class mainMenu : MonoBehaviour
     {
         Rect pos = new Rect();
         
-        int nameX = (int)(4.5F * GX);
-        int nameWidth = (int)(7 * GX);
-        int nameHeight = (int)(3.5F * GY);
-        int nameMargin = (int)(0 * GY);
-        int nameY = (int)(3 * GY);
+        int buttonX = (int)(4.5F * GX);
+        int buttonWidth = (int)(7 * GX);
+        int buttonHeight = (int)(3.5F * GY);
+        int buttonMargin = (int)(0 * GY);
+        int buttonY = (int)(3 * GY);
 
         GUI.DrawTexture(titleRect, locationSelectTitle);
         
@@ -622,7 +622,7 @@ public class mainMenu : MonoBehaviour
         //Levels must be in order for this to work!
         for (int i = 0; i <= 4; i++)
         {
-            pos = new Rect(nameX, nameY, nameWidth, nameHeight);
+            pos = new Rect(buttonX, buttonY, buttonWidth, buttonHeight);
             if (levels.locations[i].IsUnlocked())
             {
                 GUI.DrawTexture(pos, locationButton[i]);
@@ -637,7 +637,7 @@ public class mainMenu : MonoBehaviour
             else
             GUI.DrawTexture(pos, locationLocked);
             
-            nameY += nameHeight + nameMargin;
+            buttonY += buttonHeight + buttonMargin;
         }
     }
     
@@ -645,11 +645,11 @@ public class mainMenu : MonoBehaviour
     {
         Rect pos = new Rect();
         
-        int nameX = (int)(4.5F * GX);
-        int nameWidth = (int)(7 * GX);
-        int nameHeight = (int)(3.5F * GY);
-        int nameMargin = (int)(1 * GY);
-        int nameY = (int)(7.5F * GY);
+        int buttonX = (int)(4.5F * GX);
+        int buttonWidth = (int)(7 * GX);
+        int buttonHeight = (int)(3.5F * GY);
+        int buttonMargin = (int)(1 * GY);
+        int buttonY = (int)(7.5F * GY);
 
         GUI.DrawTexture(titleRect, stageSelectTitle);
         
@@ -663,7 +663,7 @@ public class mainMenu : MonoBehaviour
         }
         
         //Stage 1 Button
-        pos = new Rect(nameX, nameY, nameWidth, nameHeight);
+        pos = new Rect(buttonX, buttonY, buttonWidth, buttonHeight);
         if (selectedLocation.s1unlocked)
         {
             GUI.DrawTexture(pos, stage1Button[locationIndex]);
@@ -675,12 +675,12 @@ public class mainMenu : MonoBehaviour
         
         //Stage 1 Medal
         if (selectedLocation.s1medal > 0)
-            GUI.DrawTexture(new Rect(nameX + 5*GX, nameY + 1.7F * GY, 2.5F * GX, 2.5F * GX), medalTextures[selectedLocation.s1medal-1]);
+            GUI.DrawTexture(new Rect(buttonX + 5*GX, buttonY + 1.7F * GY, 2.5F * GX, 2.5F * GX), medalTextures[selectedLocation.s1medal-1]);
         
-        nameY += nameHeight + nameMargin;
+        buttonY += buttonHeight + buttonMargin;
         
         //Stage 2 Button
-        pos = new Rect(nameX, nameY, nameWidth, nameHeight);
+        pos = new Rect(buttonX, buttonY, buttonWidth, buttonHeight);
         //draws buttons regardless of what the button state is (clickable or not)
         GUI.DrawTexture(pos, stage2Button[locationIndex]);
         //if the button is supposed to be unlocked, it allows for level loading on click
@@ -695,7 +695,7 @@ public class mainMenu : MonoBehaviour
         
         //Stage 2 Medal
         if (selectedLocation.s2medal > 0)
-            GUI.DrawTexture(new Rect(nameX + 5*GX, nameY + 1.7F * GY, 2.5F * GX, 2.5F * GX), medalTextures[selectedLocation.s2medal-1]);
+            GUI.DrawTexture(new Rect(buttonX + 5*GX, buttonY + 1.7F * GY, 2.5F * GX, 2.5F * GX), medalTextures[selectedLocation.s2medal-1]);
     }
     
     public virtual void nukeWindow(int windowID)
@@ -736,30 +736,30 @@ public class mainMenu : MonoBehaviour
     
     public virtual string RandomName()
     {
-        string rnd = null;
-        int cs = UnityEngine.Random.Range(1,11);
-            if (cs == 1)
-                rnd = "Nancy";
-            else if (cs == 2)
-                rnd = "Mr Bigglesworth";
-            else if (cs == 3)
-                rnd = "Doug";
-            else if (cs == 4)
-                rnd = "Tom";
-            else if (cs == 5)
-                rnd = "Dick";
-            else if (cs == 6)
-                rnd = "Harry";
-            else if (cs == 7)
-                rnd = "John Smith";
-            else if (cs == 8)
-                rnd = "Jane Doe";
-            else if (cs == 9)
-                rnd = "Horatio";
-            else if (cs == 10)
-                rnd = "James";    
+        string randomName = null;
+        int roll = UnityEngine.Random.Range(1,11);
+            if (roll == 1)
+                randomName = "Nancy";
+            else if (roll == 2)
+                randomName = "Mr Bigglesworth";
+            else if (roll == 3)
+                randomName = "Doug";
+            else if (roll == 4)
+                randomName = "Tom";
+            else if (roll == 5)
+                randomName = "Dick";
+            else if (roll == 6)
+                randomName = "Harry";
+            else if (roll == 7)
+                randomName = "John Smith";
+            else if (roll == 8)
+                randomName = "Jane Doe";
+            else if (roll == 9)
+                randomName = "Horatio";
+            else if (roll == 10)
+                randomName = "James";    
         
-        return rnd;
+        return randomName;
     }
     public virtual void Main()
     {

@@ -53,16 +53,16 @@ public virtual void  Update (){
 		}
 		else if(readyToPlay && !started){	//Start level
 			BeginRound();
-			upgrade temp = null;
+			upgrade sampleUpgrade = null;
 			if(projectileType > 0){	//Lets the player try out the projectile + fantasy ammo
-				temp = ((Transform)Instantiate(upgradePrefab, transform.position, Quaternion.identity)).GetComponent (typeof(upgrade)) as upgrade;
-				temp.ExtendLife();
-				temp.projectileType = projectileType;
+				sampleUpgrade = ((Transform)Instantiate(upgradePrefab, transform.position, Quaternion.identity)).GetComponent (typeof(upgrade)) as upgrade;
+				sampleUpgrade.ExtendLife();
+				sampleUpgrade.projectileType = projectileType;
 			}
 			else if(multiType > 0){	//Lets the player try out spread shot + fantasy ammo
-				temp = ((Transform)Instantiate(upgradePrefab, transform.position, Quaternion.identity)).GetComponent (typeof(upgrade)) as upgrade;
-				temp.ExtendLife();
-				temp.multiType = multiType;
+				sampleUpgrade = ((Transform)Instantiate(upgradePrefab, transform.position, Quaternion.identity)).GetComponent (typeof(upgrade)) as upgrade;
+				sampleUpgrade.ExtendLife();
+				sampleUpgrade.multiType = multiType;
 			}
 			started = true;
 		}

@@ -89,49 +89,49 @@ public virtual IEnumerator  OfferUpgrade (){
 //Offer up for a few seconds before changing to next available or spacing out shots (evac)
 public virtual void  ExpireOffer (){
 	if(multiType == 0){	//No upgrade, just spread out shot (max 20 seconds)
-		cannon temp = (GameObject.FindWithTag("cannon").GetComponent (typeof(cannon)) as cannon);
-		temp.AddAmmo(ammo, 20.0f);
+		cannon cannonScript = (GameObject.FindWithTag("cannon").GetComponent (typeof(cannon)) as cannon);
+		cannonScript.AddAmmo(ammo, 20.0f);
 		Destroy(gameObject);
 	}
 }
 
 //If adding upgrade to ammo type or amount of shots fired
 public virtual void  GiveUpgrade (){
-	cannon temp = (GameObject.FindWithTag("cannon").GetComponent (typeof(cannon)) as cannon);
+	cannon cannonScript = (GameObject.FindWithTag("cannon").GetComponent (typeof(cannon)) as cannon);
 	switch (projectileType){	//Ammo case
 		case 0:	//No new ammo, upgrade spread
 		switch (multiType){
 			case 0:	//Nothing
-				temp.AddAmmo(40.0f);
+				cannonScript.AddAmmo(40.0f);
 				break;
 			case 1:	//Double Select
-				temp.spreadType = 1;
-				temp.spreadSelect = 1;
+				cannonScript.spreadType = 1;
+				cannonScript.spreadSelect = 1;
 				break;
 			case 2:	//Triple Select
-				temp.spreadType = 2;
-				temp.spreadSelect = 2;
+				cannonScript.spreadType = 2;
+				cannonScript.spreadSelect = 2;
 				break;
 			}break;
 		case 1:	//Piercing select, 20 seconds replenish
-		temp.AddAmmo(ammo, 20.0f);
-		temp.secondaryType = 1;
-		temp.projSelect = 1;
+		cannonScript.AddAmmo(ammo, 20.0f);
+		cannonScript.secondaryType = 1;
+		cannonScript.projSelect = 1;
 		break;
 		case 2:	//Sticky select, 20 seconds replenish
-		temp.AddAmmo(ammo, 20.0f);
-		temp.secondaryType = 2;
-		temp.projSelect = 2;
+		cannonScript.AddAmmo(ammo, 20.0f);
+		cannonScript.secondaryType = 2;
+		cannonScript.projSelect = 2;
 		break;
 		case 3:	//Thump select, 20 seconds replenish
-		temp.AddAmmo(ammo, 20.0f);
-		temp.secondaryType = 3;
-		temp.projSelect = 3;
+		cannonScript.AddAmmo(ammo, 20.0f);
+		cannonScript.secondaryType = 3;
+		cannonScript.projSelect = 3;
 		break;
 		case 4:	//Plastic select, 20 seconds replenish
-		temp.AddAmmo(ammo, 20.0f);
-		temp.secondaryType = 4;
-		temp.projSelect = 4;
+		cannonScript.AddAmmo(ammo, 20.0f);
+		cannonScript.secondaryType = 4;
+		cannonScript.projSelect = 4;
 		break;
 	}
 	Destroy(gameObject);
