@@ -167,9 +167,9 @@ public class mainMenu : MonoBehaviour
                 stagesSurvived++;
             
             //operation to count the # of gold medals awarded, if every stage has gold it unlocks Infinite Ammo
-            if (levels.locations[i].s1medal == 3)
+            if (levels.locations[i].s1medal == (int)medal.gold)
                 goldMedals++;
-            if (levels.locations[i].s2medal == 3)
+            if (levels.locations[i].s2medal == (int)medal.gold)
                 goldMedals++;
         }
         

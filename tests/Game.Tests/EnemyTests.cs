@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 19-25: enemies, hazards, missions and the camera, through the player's command loop.
+// Enemies, hazards, missions and the camera, through the player's command loop.
 public class EnemyTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-9: the main menu, through the player's command loop.
+// The main menu, through the player's command loop.
 public class MenuTests
 {
     static readonly string[] AllTopTimes = Enumerable.Range(2, 10).Select(s => $"SceneTopTime_{s}\t200").ToArray();

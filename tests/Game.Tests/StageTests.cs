@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10-18: playing a stage, through the player's command loop.
+// Playing a stage, through the player's command loop.
 public class StageTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 26: the tutorial, from the menu back to the menu.
+// The tutorial, from the menu back to the menu.
 public class TutorialTests
 {
     static string Clear(params (float x, float z)[] targets)
